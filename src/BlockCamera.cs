@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public abstract class BlockCamera : MonoBehaviour 
+{
+    public abstract bool Blocking
+    {
+        set;
+    }
+}

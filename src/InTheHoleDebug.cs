@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class InTheHoleDebug : MonoBehaviour
+{
+    public static bool DoTessWinS;
+    public bool DoTessWin;
+
+    void Awake()
+    {
+        DoTessWinS = DoTessWin;
+    }
+}

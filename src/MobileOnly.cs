@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MobileOnly : MonoBehaviour {
+				public void Start() {
+                    Destroy(this);
+				}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class PlayPrefab : MonoBehaviour {
+	
+	public GameObject animthing;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (Input.GetKeyDown(KeyCode.Space) || Input.touchCount == 1) {
+			Destroy(Instantiate(animthing), 3);
+		}
+	}
+}

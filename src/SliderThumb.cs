@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SliderThumb : Draggable {
+    void OnEnable() {
+        base.OnEnable();
+    }
+    
+    new void OnDisable() {
+        base.OnDisable();
+    }
+}

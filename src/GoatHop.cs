@@ -5,19 +5,17 @@ public enum AnchorType { None, Left, Right }
 public enum AttackMode { Linear, Quadratic, Cubic, AntiQuadratic }
 public enum BlackHoleState { None, Waiting, Orbiting }
 public enum BotId { None, Orbit, Tork, Tess }
-public enum CameraFollowMode { None, Following, Returning }
 public enum DialogResult { None, Ok, Cancel }
 public enum DoorState { None, Closed, PlanningToOpen, Opening, Open, Closing }
 public enum FLB { None, First, Last, Best }
 public enum FlipperState { None, Waiting, Flipping, Returning }
 internal enum FoldState { None, Folding, Folded, Unfolding, Unfolded }
-public enum FollowMode { Simple, Spline, DirectedSpline }
+public enum FollowMode { Linear, Spline, DirectedSpline }
 public enum GameEvent { None, Any, TapToEndFlight, FlightEnded, TapToFold, FoldingEnded,
 	DoPan, DoZoom, FingerOnBall, PullOnBall, ReleaseBallToHit, ReleaseBallToCancel,
 	HitPickup, BallInHole }
 public enum GameState { None, StartGame, StartLevel, Playing,
 	Paused, PluginScreen, LevelEnding, BetweenLevels }
-public enum GunState { NotFiring, Firing }
 public enum HitState { None, BeforeSetup, Setup, Swinging, BallFlying }
 public enum LevelEndState { None, Won, Lost, Quit }
 public enum MedalLevel { None, Bronze, Silver, Gold }
@@ -29,12 +27,10 @@ public enum PurchaseType { consumable, nonconsumable }
 public enum ScoreMode { None, StrokesPar, TimePar, StrokesAttack, TimeAttack }
 public enum SelectionTargets { Other, Quantum, Electric, Force }
 public enum StrikerState { None, Waiting, Struck }
-internal enum TurretState { None, Sleeping, Tracking, Firing, Sweeping, Returning }
 public enum TutorialState { None = -1, Start = 0, TapOnScreen, Panning, Zooming,
 		FingerOnBall, ShootTheBall, Unused_AimingBall, GetToHole, InHole,
 		Points_Start, Points_HitPickup, Points_MoreInfo, Points_Done, ShootTheBall2, GetToHole2,
 		Whatever }
-public enum WinStyle { Normal, Tess, Explosion, EndGame, Tork }
 
 
 public delegate void ButtonClickedHandler (Button button, bool on);
@@ -44,17 +40,12 @@ public delegate void DoneHandler ();
 public delegate void DragHandler (Draggable draggable);
 public delegate void FloatChangedHandler (float val);
 public delegate void IntChangedHandler (int count);
-public delegate void KeyEvent (KeyEventArgs args);
-public delegate void HitEvent (ColliderButton clickedOn);
 public delegate void ModeSelectHandler (LevelButton2d button, ScoreMode scoreMode);
 internal delegate void MouseEvent (MouseEventArgs args);
 internal delegate void PinchBeginEnd ();
 internal delegate void PinchHandler (float ratio);
 public delegate void PluginClickedHandler (PluginInfo info);
 public delegate void SlideHandler (float t);
-public delegate void SliderHandler (float value);
-public delegate void TapHanlder (TapArea tapArea);
-public delegate void TwiddleHandler ();
 
 
 public interface IGuiComponent

@@ -76,7 +76,7 @@ public class Achievements : MonoBehaviour
 		// warning here.
 		foreach (AchievementTypes id in Enum.GetValues(typeof(AchievementTypes)))
 		{
-			if (id == AchievementTypes.NONE) continue;
+			if (id == AchievementTypes.None) continue;
 			if (_dictTypesIDs.ContainsKey(id) == false)
 			{
 				Debug.LogWarning("Achievement type " + id + " is not being configured.");
@@ -127,7 +127,7 @@ public class Achievements : MonoBehaviour
 	{
 		foreach (AchievementID aid in achievements)
 		{
-			if (aid.Type == AchievementTypes.NONE) 
+			if (aid.Type == AchievementTypes.None) 
 			{
 				Debug.LogError("Why is there an achievement setup for " + aid.Type + "?");
 				continue;
@@ -155,7 +155,7 @@ public class Achievements : MonoBehaviour
 	}
 	public void RecordAchievement(AchievementTypes achievementType)
 	{
-		if (achievementType == AchievementTypes.NONE)
+		if (achievementType == AchievementTypes.None)
 		{
 			Debug.LogError("Achievement type NONE trying to be recorded?!?  Check the caller.");
 			return;

@@ -51,7 +51,7 @@ internal static class GoFamily
 	/// Gets all GameObjects in the hierarchy keyed off the given GameObject.
 	/// </summary>
 	/// <returns>The family of g os.</returns>
-	public static List<GameObject> GetFamilyOfGameObjects(GameObject goAncestor)
+	public static List<GameObject> GetFamilyOfGameObjects(this GameObject goAncestor)
 	{
 		List<GameObject> result = new List<GameObject>();
 		result.Add(goAncestor);
@@ -87,7 +87,7 @@ internal static class GoFamily
 		return ret;
 	}
 
-	public static List<T> GetComponentsInFamily<T>(GameObject goAncestor) where T : Component
+	public static List<T> GetComponentsInFamily<T>(this GameObject goAncestor) where T : Component
 	{
 		List<GameObject> gos = GetFamilyOfGameObjects(goAncestor);
 		List<T> result = new List<T>();
@@ -96,7 +96,7 @@ internal static class GoFamily
 		}
 		return result;
 	}
-	public static T GetComponentInFamily<T>( GameObject goAncestor ) where T : Component
+	public static T GetComponentInFamily<T>( this GameObject goAncestor ) where T : Component
 	{
 		List<T> list = GetComponentsInFamily<T>(goAncestor);
 		if (list.Count > 0) {
@@ -106,7 +106,7 @@ internal static class GoFamily
 		}
 	}
 
-	public static T GetScriptInFamily<T>( GameObject goAncestor ) where T : class 
+	public static T GetScriptInFamily<T>( this GameObject goAncestor ) where T : class 
 	{
 		List<MonoBehaviour> list = GetComponentsInFamily<MonoBehaviour>(goAncestor);
 		foreach (MonoBehaviour script in list) {
@@ -117,7 +117,7 @@ internal static class GoFamily
 		}
 		return null;
 	}
-	public static List<T> GetScriptsInFamily<T>( GameObject goAncestor ) where T : class
+	public static List<T> GetScriptsInFamily<T>( this GameObject goAncestor ) where T : class
 	{
 		List<T> result = new List<T>();
 		List<MonoBehaviour> list = GetComponentsInFamily<MonoBehaviour>(goAncestor);

@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 
-using WelroRa.Extensions;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using WelroRa.Extensions;
 
 using UnityEngine;
 

@@ -5,7 +5,6 @@
  * and SetLocation change the text and the placement afterwards.
  */
 using UnityEngine;
-using SimpleJSON;
 
 //
 // Support full-sized text blocks for reading.

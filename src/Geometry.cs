@@ -231,6 +231,9 @@ class Geometry
 						}
 				}
 
+				public static List<RaycastHit> GetRaycastHits(Vector3 origin, Vector3 direction, float distance) {
+								return GetRaycastHits(origin, direction, distance, ~0);
+				}
 				public static List<RaycastHit> GetRaycastHits(Vector3 origin, Vector3 direction, float distance, int layerMask) {
 								return GetRaycastHits(origin, direction, distance, layerMask, false);
 				}

@@ -24,7 +24,7 @@ public class KeyEvents : MonoBehaviour {
 	#region common keys
 	private List<KeyCode> KeyCodes = new List<KeyCode>(new KeyCode[] {
 		KeyCode.LeftShift, KeyCode.RightShift, KeyCode.LeftControl, KeyCode.RightControl,
-		KeyCode.LeftAlt, KeyCode.RightAlt, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.Space
+		KeyCode.LeftAlt, KeyCode.RightAlt, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.Space, KeyCode.Escape, KeyCode.Return
 	});
 	#endregion
 	

@@ -76,9 +76,9 @@ public class BotChooseMenu : Menu
 		if (velocity == 0 && _lastVelocity != 0)
 		{
 			// Just stopped. Find the dude that is closest.
-			_available = GameStats.GetHasBotIdP(_bot);
 			BotButton3d best = GetClosestButton();
 			_bot = best.BotNum;
+			_available = GameStats.GetHasBotIdP(_bot);
 			if (_available && best.AnimController != null)
 			{
 				best.AnimController.DoPluginInsert();

@@ -182,6 +182,7 @@ public class GameStateController : MonoBehaviour {
 			return;
 		}
 		Debug.Log("Changing game state to "+newState);
+		State = newState;
 		switch (newState) {
 		case GameState.StartLevel:
 			CurrentLevel = Application.loadedLevelName;
@@ -200,9 +201,6 @@ public class GameStateController : MonoBehaviour {
 			TheController.StartCoroutine(TheController.DoWrapup());
 			break;
 		}
-		// Assigned after the switch, so calls nested inside it, such as DoFlightEnded reaching
-		// DoBotFoldingEnded, see the old State, and this line then replaces whatever they set.
-		State = newState;
 	}
 	
 	void Awake() {

@@ -1,6 +1,6 @@
 /*
  * Switches the camera's field of view between 60 (zoomed out) and 33 (zoomed in) in any frame
- * where the tap field reports a tap count of 2, and flips closeUp to match.
+ * where a touch begins with a tap count of 2, and flips closeUp to match.
  */
 using UnityEngine;
 
@@ -15,6 +15,7 @@ public class doubleTapZoom : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		tap = (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) ? Input.GetTouch(0) : new Touch();
 		
 		if (tap.tapCount==2 && closeUp == true)
 		{

@@ -82,6 +82,10 @@ public class PluginsMenu : Menu
 	{
 		foreach (Plugin als in _availablePlugins.Values) {
 			PluginLookup.SetPluginActiveLevelP(als.Kind, als.Level);	
+			ColliderButton slot = Find3dSlot(als.Kind);
+			if (slot != null) {
+				PluginLookup.SetPluginSlotP(als.Kind, Array.IndexOf(ColliderButtons, slot));
+			}
 		}
 		
 		DoDone();

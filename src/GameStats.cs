@@ -281,6 +281,7 @@ public class GameStats : MonoBehaviour
 	void Awake()
 	{
 		TheGameStats = this;
+		// A level's id is its build index.
 		_level = Application.loadedLevel;
 		ScoringModeS = GetScoreModeP(_level);
 		StrokesParS = LevelsInfo.GetPar(_level);

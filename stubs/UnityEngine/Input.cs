@@ -68,11 +68,15 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return downKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return upKeys.Contains(key); }
+		public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
+		// Unity's key names: "c", "space", "left shift", and "up"/"down"/"left"/"right" for the arrows.
 		static KeyCode KeyOf(string name)
 		{
 			KeyCode key;
-			return Enum.TryParse(name.Replace(" ", ""), true, out key) ? key : KeyCode.None;
+			name = name.Replace(" ", "");
+			if (name == "up" || name == "down" || name == "left" || name == "right") name += "Arrow";
+			return Enum.TryParse(name, true, out key) ? key : KeyCode.None;
 		}
 
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }

@@ -1,0 +1,392 @@
+// Play on a level: pickups and combos, hazards, plugins, the pause menu, the tutorial and the
+// small scene parts. Each test builds a level as its scene holds it (camera, stats, plugins, a
+// floor, the ball with its bot, the club, the HUD gauge, reticle and score, the hole) plus the
+// parts it tries, then plays it: the ball is touched, dragged and let go, frames pass.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+	Ball _ball;
+	BallHit _club;
+	InTheHole _hole;
+	GUIText _score;
+	GUITexture _reticle;
+
+	public PlayTests()
+	{
+		if (Environment.GetEnvironmentVariable("PLAY_LOG") != null) EngineHost.Log = Console.Out;
+	}
+
+	static GameObject Go(string name, Vector3 position, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		go.transform.position = position;
+		return go;
+	}
+
+	// On the ball's path, z metres ahead of it.
+	static Vector3 Z(float z) { return new Vector3(0, 0.5f, z); }
+
+	static T Trigger<T>(Vector3 position, float radius = 1f) where T : Component
+	{
+		GameObject go = Go(typeof(T).Name, position);
+		SphereCollider c = go.AddComponent<SphereCollider>();
+		c.isTrigger = true;
+		c.radius = radius;
+		return go.AddComponent<T>();
+	}
+
+	// A plain box collider (the transform's size), solid or a trigger.
+	static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger = false)
+	{
+		GameObject go = Go(name, position);
+		go.transform.localScale = size;
+		go.AddComponent<Collider>().isTrigger = trigger;
+		return go;
+	}
+
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		return EngineHost.Prefab(() => {
+			GameObject go = new GameObject(name);
+			foreach (Type type in components) go.AddComponent(type);
+			return go;
+		});
+	}
+
+	// The text floater that a pickup, a combo and damage show.
+	static GameObject Floater() { return Prefab("Floater", typeof(TextMesh), typeof(MeshRenderer), typeof(scoreFloat)); }
+
+	static Pickup MakePickup(float z, int score, int level = 0)
+	{
+		Pickup pickup = Trigger<Pickup>(Z(z));
+		pickup.GetScore = score;
+		pickup.GetLevel = level;
+		pickup.scoreFloater = Floater();
+		pickup.spinThingy = Go("Spinner", Z(z), pickup.gameObject);
+		return pickup;
+	}
+
+	static List<string> Floaters()
+	{
+		List<string> texts = new List<string>();
+		foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))) texts.Add(mesh.text);
+		return texts;
+	}
+
+	static PluginData Data(PluginKind kind, params float[] levels)
+	{
+		return new PluginData { Kind = kind, PowerLevels = levels };
+	}
+
+	// The level as its scene holds it; the ball rests at (0, 0.5, 0) and a straight shot rolls it
+	// along +z, to the hole 30 m ahead.
+	void BuildLevel()
+	{
+		MakeInput();
+		GameObject cam = Go("MainCamera", new Vector3(0, 4, -7));
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<MainCam>();
+		cam.AddComponent<CameraBallFollow>().LookAtAboveBall = 0.5f;
+		cam.AddComponent<CameraShake>();
+		Make<GameStats>("GameStats");
+		List<PluginInfo> infos = new List<PluginInfo>();
+		foreach (PluginKind kind in Enum.GetValues(typeof(PluginKind)))
+			if (kind != PluginKind.None) infos.Add(new PluginInfo { Kind = kind, Class = PluginClass.Game });
+		Make<PluginLookup>("PluginLookup").PluginInfos = infos.ToArray();
+		Make<PluginDatas>("PluginDatas").Datas = new[] {
+			Data(PluginKind.LongRoll, 1, 1.5f, 2, 3), Data(PluginKind.Bonus, 1, 1.5f, 2, 3),
+			Data(PluginKind.Jump, 0, 8, 12, 16), Data(PluginKind.Mulligan, 0, 1, 2, 3),
+			Data(PluginKind.Brakes, 0, 200, 300, 400), Data(PluginKind.Steering, 0, 90, 180, 270),
+			Data(PluginKind.Shields, 0, 50, 75, 90), Data(PluginKind.NullGrav, 100, 50, 25, 0) };
+		Box("Floor", new Vector3(0, -0.45f, 20), new Vector3(40, 1, 80));
+
+		GameObject ball = Go("Ball", Z(0));
+		ball.AddComponent<Rigidbody>().useGravity = false;
+		ball.AddComponent<SphereCollider>();
+		ball.AddComponent<TrailRenderer>();
+		_ball = ball.AddComponent<Ball>();
+		_ball.Sound = ball.AddComponent<AudioSource>();
+		_ball.Trails = new[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		_ball.scoreFloater = Floater();
+		_ball.BallMesh = Go("BallMesh", Z(0), ball);
+		Make<LoadBall>("BallHolder", ball);
+		GameObject bot = Go("Bot", Z(0), ball);
+		bot.AddComponent<BotFold>().FoldUnfoldTime = 0.2f;
+		bot.AddComponent<BotAnimController>().Robot = bot;
+
+		_club = Make<BallHit>("Club");
+		_club.AccelerationPerSecond = 20;
+		_club.HitPointerPrefab = Prefab("HitPointer", typeof(LineRenderer));
+		GameObject gauge = new GameObject("HitGauge");
+		gauge.AddComponent<MeshRenderer>();
+		gauge.AddComponent<HitGaugeAC>().HitGaugeDisplay = gauge.AddComponent<AlphaCutout>();
+		_reticle = Make<GUITexture>("Reticle");
+		_reticle.gameObject.AddComponent<HitReticle>();
+		_score = Make<GUIText>("Score");
+		_score.gameObject.AddComponent<ScoreDisplay>().Caption = Make<GUIText>("ScoreCaption");
+
+		GameObject tee = Go("HoleTee", new Vector3(0, 0, 30));
+		_hole = Trigger<InTheHole>(Z(30));
+		_hole.transform.parent = tee.transform;
+		_hole.gameObject.AddComponent<AudioSource>();
+		_hole.MadeItEffects = Go("MadeIt", Z(30), tee);
+		_hole.TeeTube = Go("TeeTube", Z(30), tee);
+		Make<GameStateController>("GameState").DisableOnEnd = new GameObject[0];
+	}
+
+	// Loads the level with the parts of the test and plays its intro: the bot folds, play begins.
+	void Play(Action parts = null, string level = "Level2")
+	{
+		Scene(level, () => { BuildLevel(); if (parts != null) parts(); });
+		EngineHost.Load(level);
+		EngineHost.RunFor(1f);
+		Assert.Equal(GameState.Playing, GameStateController.State);
+	}
+
+	Rigidbody Body { get { return _ball.GetComponent<Rigidbody>(); } }
+	int Score { get { return int.Parse(_score.text); } }
+
+	// Where the player's finger goes to touch the ball: a little below its centre.
+	Vector2 OnBall()
+	{
+		Vector3 p = MainCam.Camera.WorldToScreenPoint(_ball.transform.position);
+		return new Vector2(p.x, p.y - 5);
+	}
+
+	void Touch(Vector2 at)
+	{
+		EngineHost.MouseAt(at.x, at.y);
+		EngineHost.MouseButton(0, true);
+		EngineHost.Frame();
+	}
+
+	void Release()
+	{
+		EngineHost.MouseButton(0, false);
+		EngineHost.Frame();
+	}
+
+	// The player touches the ball, drags down by pixels (and sideways by dx) and lets go; a drag
+	// of 155 pixels sends it at about 10 m/s.
+	void Shoot(float pixels = 155, float dx = 0, Action aiming = null)
+	{
+		Vector2 from = OnBall();
+		Touch(from);
+		EngineHost.MouseAt(Screen.width / 2 + dx, from.y - pixels);
+		EngineHost.Frame();
+		if (aiming != null) aiming();
+		Release();
+	}
+
+	void RollTo(float z)
+	{
+		for (int i = 0; i < 300 && _ball.transform.position.z < z; i++) EngineHost.Frame();
+	}
+
+	// ---- 17 Pickups and combos ----
+
+	[Fact]
+	public void PickupScoresPointsTimesComboTimesBonusAndAHiddenOneUnlocksItsLevel()
+	{
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Bonus, 1);
+		Pickup coin = null;
+		Play(() => {
+			Achievements achievements = Make<Achievements>("Achievements");
+			achievements.Comics = achievements.Hours = achievements.Strokes = achievements.HoleInOnes = achievements.Medals =
+				achievements.Plugins = achievements.Levels = achievements.Points = achievements.UnlockBots =
+				achievements.HiddenKeysFound = achievements.GameModes = new AchievementID[0];
+			ComboBonus combo = Trigger<ComboBonus>(Z(3));
+			combo.InstantiateOnBonus = Floater();
+			Trigger<ComboBonus>(Z(5)).AddToComboMultiplier = 9;
+			coin = MakePickup(8, 100);
+			MakePickup(11, 0, 51);
+		});
+		Shoot();
+		RollTo(12);
+		Assert.Empty(EngineHost.Errors);
+		// 100 points, the combo of 1 + 1 + 9 capped at 5, the Bonus plugin's 1.5.
+		Assert.Equal(750, Score);
+		Assert.Contains("750", Floaters());
+		Assert.Contains("x 2", Floaters());
+		Assert.Contains("Bonus Level Side Door Unlocked!!!", Floaters());
+		Assert.False(coin.gameObject.activeInHierarchy);
+		Assert.True(LockSettings.IsLevelModeUnlocked(51, ScoreMode.StrokesPar));
+		Assert.True(LockSettings.IsStageUnlocked(LevelsInfo.BonusStage));
+		Assert.Equal(1, LockSettings.UnlockedHiddenLevelCount);
+		// The next shot starts the combo over.
+		EngineHost.RunFor(3f);
+		Shoot();
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(1f, ComboBonus.CurrentComboMultiplier);
+	}
+
+	// ---- 18 Hazards and effectors ----
+
+	[Fact]
+	public void EffectorsActOnTheRollingBall()
+	{
+		Striker striker = null;
+		Play(() => {
+			striker = Trigger<Striker>(Z(4));
+			striker.StrikeDirection = Go("Aim", new Vector3(10, 0.5f, 4));
+		});
+		Shoot();
+		RollTo(3.5f);
+		EngineHost.Frames(3);
+		Assert.InRange(Body.velocity.x, 49f, 51f);
+		Assert.Equal(StrikerState.Struck, striker.State);
+
+		Play(() => Trigger<Impeller>(new Vector3(2, 0.5f, 6), 3).AccelerationPerSecond = 200);
+		Shoot();
+		RollTo(8);
+		Assert.True(Body.velocity.x < -0.5f, "pushed away: " + Body.velocity);
+
+		Play(() => {
+			Teleporter porter = Trigger<Teleporter>(Z(4));
+			porter.TeleportDestination = Go("Exit", new Vector3(10, 0.5f, 20)).AddComponent<TeleportDestination>();
+			porter.TeleportDestination.DirectionIndicator = Go("Onward", new Vector3(11, 0.5f, 20));
+		});
+		Shoot();
+		RollTo(3.5f);
+		EngineHost.Frames(3);
+		Assert.InRange(_ball.transform.position.x, 10f, 12f);
+		Assert.True(Body.velocity.x > 9 && Math.Abs(Body.velocity.z) < 0.01f, "sent onward: " + Body.velocity);
+
+		Transform room = null;
+		Play(() => {
+			room = Go("Room", Z(20)).transform;
+			Trigger<flipRoom>(Z(4)).theRoom = room;
+			Box("DragPad", Z(8), new Vector3(4, 1, 2)).AddComponent<DragBody>();
+		});
+		Shoot();
+		RollTo(6);
+		float speed = Body.velocity.magnitude;
+		RollTo(10);
+		Assert.True(Body.velocity.magnitude < speed * 0.6f, "dragged: " + speed + " -> " + Body.velocity.magnitude);
+		EngineHost.RunFor(1f);
+		Assert.InRange(Quaternion.Angle(room.rotation, Quaternion.Euler(90, 0, 0)), 0f, 0.5f);
+
+		TimeStop stop = null;
+		Play(() => { stop = Trigger<TimeStop>(Z(4)); stop.SlowTimeDuration = 1; });
+		Shoot();
+		RollTo(2);
+		speed = Body.velocity.z;
+		RollTo(3);
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.InRange(Body.velocity.z, speed * 1.99f, speed * 2.01f);
+		Assert.True(stop == null);
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.InRange(Body.velocity.z, speed * 0.99f, speed * 1.01f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void FlipperArmSwingsIntoTheBall()
+	{
+		Play(() => {
+			GameObject flipper = Go("Flipper", new Vector3(1.2f, 0.5f, 5));
+			flipper.transform.rotation = Quaternion.Euler(0, 90, 0);
+			SphereCollider reach = flipper.AddComponent<SphereCollider>();
+			reach.isTrigger = true;
+			reach.radius = 1.5f;
+			GameObject arm = Box("Arm", flipper.transform.position, new Vector3(3, 0.3f, 0.3f), true);
+			arm.transform.parent = flipper.transform;
+			arm.transform.localRotation = Quaternion.identity;
+			arm.AddComponent<Rigidbody>().useGravity = false;
+			arm.AddComponent<FlipperArm>();
+			flipper.AddComponent<Flipper>().ArmToRotate = arm;
+		});
+		Shoot();
+		RollTo(4.5f);
+		Assert.Empty(EngineHost.Errors);
+		Assert.True(Math.Abs(Body.velocity.x) > 1, "flipped: " + Body.velocity);
+	}
+
+	// Damage costs points (Shields take off their share); the points first come from a pickup.
+	int PointsLostToHazards(int shields)
+	{
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Shields, shields);
+		Play(() => {
+			MakePickup(2, 1000);
+			Trigger<FireTrap>(Z(6), 1.5f).DamagePerSecond = 300;
+			Turret turret = Trigger<Turret>(new Vector3(2.5f, 0.5f, 10), 3);
+			turret.Sweep = false;
+			turret.RotationPerSecond = 720;
+			turret.DamagePerSecond = 300;
+			turret.Gun = Go("Gun", turret.transform.position, turret.gameObject).AddComponent<LaserGun>();
+			turret.Gun.gameObject.AddComponent<LineRenderer>();
+			turret.Gun.GunCenter = Go("GunCenter", turret.transform.position, turret.Gun.gameObject);
+			turret.Gun.LaserZap = Go("Zap", turret.transform.position, turret.Gun.gameObject);
+			GameObject spikes = Box("Spikes", Z(15), new Vector3(2, 2, 0.2f));
+			spikes.AddComponent<Rigidbody>().isKinematic = true;
+			spikes.AddComponent<HitDamage>();
+		});
+		Shoot();
+		RollTo(3);
+		Assert.Equal(1000, Score);
+		RollTo(8);
+		int afterFire = Score;
+		RollTo(14);
+		int afterTurret = Score;
+		RollTo(16);
+		Assert.Empty(EngineHost.Errors);
+		Assert.InRange(afterFire, 800, 990);
+		Assert.InRange(afterTurret, 600, afterFire - 10);
+		Assert.Equal(afterTurret - (int)(100 * (1 - shields * 0.5f)), Score, 1f);
+		Assert.Contains(Floaters(), text => text.StartsWith("-"));
+		return 1000 - Score;
+	}
+
+	[Fact]
+	public void HazardsCostPointsAndShieldsTakeOffTheirShare()
+	{
+		int lost = PointsLostToHazards(0);
+		Assert.InRange(PointsLostToHazards(1), lost / 2 - 2, lost / 2 + 2);
+	}
+
+	[Fact]
+	public void LeavingThePlayZoneCountsADeathAndPutsTheBallBack()
+	{
+		PlayZone zone = null;
+		Play(() => {
+			zone = Box("Zone", new Vector3(0, 1, 27), new Vector3(6, 4, 66), true).AddComponent<PlayZone>();
+			zone.ShowOnDeath = Prefab("Boom");
+		});
+		Shoot(155, 150);
+		EngineHost.RunFor(1f);
+		Assert.Equal(Z(0), _ball.transform.position);
+		Assert.Equal(Vector3.zero, Body.velocity);
+		Assert.Equal(HitState.BeforeSetup, _club.HitState);
+		Assert.NotNull(GameObject.Find("Boom(Clone)"));
+		Shoot(250);
+		RollTo(28.5f);
+		EngineHost.Frames(2);
+		Assert.True(_hole.IsInTheHole);
+		Assert.Equal(1, PlayerPrefs.GetInt("UserTotalDeaths"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ShieldGateOpensOnlyWithPassShield()
+	{
+		foreach (int level in new[] { 0, 1 })
+		{
+			PluginLookup.SetPluginActiveLevelP(PluginKind.PassShield, level);
+			Collider shield = null;
+			Play(() => {
+				shield = Box("Shield", Z(8), new Vector3(4, 2, 0.2f)).GetComponent<Collider>();
+				Trigger<ShieldTrigger>(Z(5)).TheShield = shield;
+			});
+			Shoot();
+			RollTo(7);
+			Assert.Equal(level == 0, shield.enabled);
+		}
+	}
+}

@@ -62,6 +62,8 @@ public class PauseMenu : Menu
    {
       if (on)
       {
+         DoDone();
+
          // Remember that the plugins go to the upgrades they can buy
          PluginsMainMenu.ReturnLevelS = Application.loadedLevel;
          GameStateController.LoadGuiLevel("Plugins");

@@ -107,6 +107,7 @@ public class PlayTests : GameTest
 		Box("Floor", new Vector3(0, -0.45f, 20), new Vector3(40, 1, 80));
 
 		GameObject ball = Go("Ball", Z(0));
+		ball.layer = 8;
 		ball.AddComponent<Rigidbody>().useGravity = false;
 		ball.AddComponent<SphereCollider>();
 		ball.AddComponent<TrailRenderer>();
@@ -115,7 +116,7 @@ public class PlayTests : GameTest
 		_ball.Trails = new[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 		_ball.scoreFloater = Floater();
 		_ball.BallMesh = Go("BallMesh", Z(0), ball);
-		Make<LoadBall>("BallHolder", ball);
+		Make<LoadBall>("BallHolder", ball).gameObject.layer = 8;
 		GameObject bot = Go("Bot", Z(0), ball);
 		bot.AddComponent<BotFold>().FoldUnfoldTime = 0.2f;
 		bot.AddComponent<BotAnimController>().Robot = bot;
@@ -388,5 +389,281 @@ public class PlayTests : GameTest
 			RollTo(7);
 			Assert.Equal(level == 0, shield.enabled);
 		}
+	}
+
+	// ---- 19 Plugins in play ----
+
+	[Fact]
+	public void PluginHudShowsAnIconPerEquippedPluginAndJumpAndMulliganAct()
+	{
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Mulligan, 1);
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Mulligan, 1);
+		PluginLookup.SetPluginSlotP(PluginKind.Mulligan, 1);
+		PluginHud hud = null;
+		Play(() => {
+			hud = Make<PluginHud>("PluginHud");
+			hud.HelpText = Make<GUIText>("Help", hud.gameObject);
+			hud.Icons = new Button[3];
+			hud.Spacers = new GameObject[2];
+			for (int i = 0; i < 3; i++)
+			{
+				hud.Icons[i] = Icon("Icon" + i, i, Go("Slot" + i, Vector3.zero, hud.gameObject));
+				if (i < 2) hud.Spacers[i] = Go("Spacer" + i, Vector3.zero, hud.gameObject);
+			}
+		});
+		Button[] icons = hud.Icons;
+		// Orbit's two slots hold the Jump it starts with and the Mulligan; its third is hidden.
+		Assert.True(icons[0].ButtonEnabled && icons[1].ButtonEnabled);
+		Assert.False(icons[2].transform.parent.gameObject.activeInHierarchy);
+		Shoot();
+		EngineHost.RunFor(0.5f);
+		Press(icons[0]);
+		Assert.Equal(8f, Body.velocity.y, 3);
+		Rect r = icons[1].GetComponent<GUITexture>().GetScreenRect();
+		Touch(new Vector2(r.x + 10, r.y + 10));
+		Assert.Equal("Tap to take back the last shot.", hud.HelpText.text);
+		Release();
+		Assert.Equal(Z(0), _ball.transform.position);
+		Assert.Equal(Vector3.zero, Body.velocity);
+		// Its one mulligan is used up.
+		Assert.False(icons[1].ButtonEnabled);
+		Assert.Equal("", hud.HelpText.text);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void DeadEyeLongRollSteeringAndBrakesShapeTheShot()
+	{
+		GameStats.CurrentBotIdP = (int)BotId.Tess;
+		PluginLookup.SetPluginActiveLevelP(PluginKind.DeadEye, 1);
+		PluginLookup.SetPluginActiveLevelP(PluginKind.LongRoll, 2);
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Brakes, 1);
+		Play(() => { _club.AccelerationPerSecond = 1000; _hole.transform.parent.position = new Vector3(30, 0, 0); });
+		Vector3 reticle = _reticle.transform.position;
+		Shoot(aiming: () => {
+			Assert.True(_reticle.gameObject.activeInHierarchy);
+			Assert.NotEqual(reticle, _reticle.transform.position);
+		});
+		Assert.False(_reticle.gameObject.activeInHierarchy);
+		EngineHost.RunFor(0.5f);
+		// Long Roll's power 2 doubles the hardest hit.
+		Assert.Equal(2 * BallHit.MaxHitForce, Body.velocity.magnitude, 1);
+		// Tess starts with Steering: a finger sliding right turns the flying ball right.
+		EngineHost.Touch(0, TouchPhase.Began, new Vector2(300, 300));
+		for (int i = 1; i <= 10; i++)
+		{
+			EngineHost.Frame();
+			EngineHost.Touch(0, TouchPhase.Moved, new Vector2(300 + 20 * i, 300));
+		}
+		EngineHost.Touch(0, TouchPhase.Ended, new Vector2(500, 300));
+		EngineHost.Frame();
+		Assert.InRange(Mathf.Atan2(Body.velocity.x, Body.velocity.z) * Mathf.Rad2Deg, 25f, 35f);
+		Assert.True(Body.velocity.x > 0);
+		EngineHost.Key(KeyCode.B, true);
+		EngineHost.Frames(10);
+		Assert.True(Body.velocity.magnitude < BallHit.MaxHitForce, "braked to " + Body.velocity.magnitude);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void GravityFieldPullsTheBallLessWithNullGrav()
+	{
+		foreach (int level in new[] { 0, 3 })
+		{
+			PluginLookup.SetPluginActiveLevelP(PluginKind.NullGrav, level);
+			Play(() => {
+				Impeller gravity = Trigger<Impeller>(new Vector3(2, 0.5f, 6), 3);
+				gravity.AccelerationPerSecond = -200;
+				gravity.IsGravity = true;
+			});
+			Shoot();
+			RollTo(8);
+			Assert.Equal(level == 0, Body.velocity.x > 0.5f);
+		}
+	}
+
+	// ---- 20 Pause ----
+
+	// A HUD or menu button: an image, without a caption.
+	static Button Icon(string name, int row, GameObject parent = null)
+	{
+		Button button = MakeButton(name, row, parent);
+		button.Caption = null;
+		return button;
+	}
+
+	static GameObject WithButtons(GameObject menu, MonoBehaviour script, params string[] names)
+	{
+		foreach (string name in names)
+		{
+			Button button = Icon(name, Array.IndexOf(names, name) + 1, menu);
+			// As the editor saves a button: with its screen image.
+			button.gameObject.AddComponent<GUITexture>();
+			script.GetType().GetField(name + "Button").SetValue(script, button);
+		}
+		((Menu)script).ThingsToDisable = new GameObject[0];
+		return menu;
+	}
+
+	static GameObject HelpPages()
+	{
+		return EngineHost.Prefab(() => {
+			GameObject go = new GameObject("Instructions");
+			Instructions help = go.AddComponent<Instructions>();
+			help.InstructionScreens = new[] { Go("Page1", Vector3.zero, go), Go("Page2", Vector3.zero, go) };
+			return WithButtons(go, help, "Prev", "Next", "Done");
+		});
+	}
+
+	PauseMenu BuildPause()
+	{
+		GameObject menu = new GameObject("PauseMenu");
+		PauseMenu pause = menu.AddComponent<PauseMenu>();
+		WithButtons(menu, pause, "Help", "Done", "Restart", "Quit", "PowerUp");
+		pause.MenuButton = Icon("Menu", 0);
+		pause.ThingsToDisable = new[] { pause.MenuButton.gameObject };
+		pause.InstructionsPrefab = HelpPages();
+		menu.AddComponent<DisableOnAwake>();
+		return pause;
+	}
+
+	[Fact]
+	public void PauseStopsTimeShowsHelpPagesAndResumes()
+	{
+		PauseMenu pause = null;
+		Play(() => pause = BuildPause());
+		Shoot();
+		EngineHost.RunFor(0.2f);
+		Press(pause.MenuButton);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pause.DoneButton.gameObject.activeInHierarchy);
+		Assert.False(pause.MenuButton.gameObject.activeInHierarchy);
+		float clock = GameStats.TheGameStats.LevelTime;
+		Vector3 at = _ball.transform.position;
+		EngineHost.RunFor(1f);
+		Assert.Equal(clock, GameStats.TheGameStats.LevelTime);
+		Assert.Equal(at, _ball.transform.position);
+
+		Press(pause.HelpButton);
+		Instructions help = (Instructions)UnityEngine.Object.FindObjectOfType(typeof(Instructions));
+		Assert.False(pause.DoneButton.gameObject.activeInHierarchy);
+		Assert.True(help.InstructionScreens[0].activeInHierarchy && !help.InstructionScreens[1].activeInHierarchy);
+		Press(help.NextButton);
+		Assert.True(help.InstructionScreens[1].activeInHierarchy && !help.InstructionScreens[0].activeInHierarchy);
+		Assert.False(help.NextButton.ButtonEnabled);
+		Press(help.DoneButton);
+		Assert.True(help == null);
+		Assert.True(pause.DoneButton.gameObject.activeInHierarchy);
+
+		Press(pause.DoneButton);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pause.DoneButton.gameObject.activeInHierarchy);
+		Assert.True(pause.MenuButton.gameObject.activeInHierarchy);
+		EngineHost.RunFor(0.5f);
+		Assert.True(GameStats.TheGameStats.LevelTime > clock);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void PauseMenuRestartsQuitsOrGoesToPluginsWithTimeRunning()
+	{
+		foreach (string[] leave in new[] { new[] { "Restart", "Loading" }, new[] { "Quit", "Main" }, new[] { "PowerUp", "Plugins" } })
+		{
+			PauseMenu pause = null;
+			Play(() => pause = BuildPause());
+			Press(pause.MenuButton);
+			Press((Button)typeof(PauseMenu).GetField(leave[0] + "Button").GetValue(pause));
+			Assert.Equal(leave[1], Application.loadedLevelName);
+			Assert.True(Time.timeScale == 1, leave[0] + " leaves the time stopped");
+		}
+		Assert.Equal(2, PluginsMainMenu.ReturnLevelS);
+	}
+
+	[Fact]
+	public void InstructionsSceneShowsHelpAfterItsSplashThenLoadsTheLevel()
+	{
+		GameObject splash = null;
+		Scene("Instructions", () => {
+			MakeInput();
+			InstructionsScene scene = Make<InstructionsScene>("InstructionsScene");
+			scene.InstructionsSplash = splash = new GameObject("Splash");
+			scene.InstructionsPrefab = HelpPages();
+		});
+		EngineHost.Load("Instructions");
+		EngineHost.RunFor(1.5f);
+		Assert.True(splash != null);
+		EngineHost.RunFor(1f);
+		Assert.True(splash == null);
+		Press(((Instructions)UnityEngine.Object.FindObjectOfType(typeof(Instructions))).DoneButton);
+		Assert.Equal("Loading", Application.loadedLevelName);
+	}
+
+	// ---- 21 Tutorial ----
+
+	// A first run, on level 1: the tutorial has not been done.
+	static void FirstRun()
+	{
+		Tutorial.MarkAsDone();
+		PlayerPrefs.DeleteAll();
+		GameStats.CurrentLevelIdP = 1;
+	}
+
+	void Pinch()
+	{
+		EngineHost.Axis("Mouse ScrollWheel", 1);
+		EngineHost.Frame();
+		EngineHost.Axis("Mouse ScrollWheel", 0);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void TutorialLetsEachStepsActionThroughInTurnUntilTheBallIsInTheHole()
+	{
+		FirstRun();
+		Play(() => { MakePickup(6, 100); _hole.transform.parent.position = new Vector3(0, 0, 12); }, "Level1");
+		CameraBallFollow view = CameraBallFollow.TheCameraBallFollow;
+		// First the pan: a pinch is refused.
+		Pinch();
+		Assert.Equal(1f, view.Zoom);
+		Touch(new Vector2(300, 600));
+		EngineHost.MouseAt(500, 600);
+		EngineHost.Frame();
+		Assert.NotEqual(Vector3.forward, _ball.Facing);
+		EngineHost.MouseAt(300, 600);
+		EngineHost.Frame();
+		Release();
+		// Then the zoom: touching the ball is refused.
+		Touch(OnBall());
+		Release();
+		Assert.Equal(HitState.BeforeSetup, _club.HitState);
+		Pinch();
+		Assert.Equal(0.5f, view.Zoom);
+		// Then the ball: touch, pull and let go; pickups count on the way to the hole.
+		Shoot();
+		Assert.Equal(HitState.Swinging, _club.HitState);
+		RollTo(8);
+		Assert.Equal(100, Score);
+		RollTo(10.5f);
+		EngineHost.Frames(2);
+		Assert.True(_hole.IsInTheHole);
+		Assert.Empty(EngineHost.Errors);
+		// Done: on level 1 again the ball answers at once.
+		Play(null, "Level1");
+		Touch(OnBall());
+		Assert.Equal(HitState.Setup, _club.HitState);
+	}
+
+	[Fact]
+	public void TutorialGivesNoPointsBeforeItsShotAndRunsOnLevelOneOnly()
+	{
+		FirstRun();
+		Pickup early = null;
+		Play(() => early = MakePickup(0, 100), "Level1");
+		Assert.False(early.gameObject.activeInHierarchy);
+		Assert.Equal("", _score.text);
+		GameStats.CurrentLevelIdP = 2;
+		Play();
+		Touch(OnBall());
+		Assert.Equal(HitState.Setup, _club.HitState);
 	}
 }

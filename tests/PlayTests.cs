@@ -4,6 +4,7 @@
 // parts it tries, then plays it: the ball is touched, dragged and let go, frames pass.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -647,7 +648,8 @@ public class PlayTests : GameTest
 		EngineHost.Frames(2);
 		Assert.True(_hole.IsInTheHole);
 		Assert.Empty(EngineHost.Errors);
-		// Done: on level 1 again the ball answers at once.
+		// Done, and kept: on level 1 again the ball answers at once.
+		Assert.Equal(1, PlayerPrefs.GetInt("TutorialDone"));
 		Play(null, "Level1");
 		Touch(OnBall());
 		Assert.Equal(HitState.Setup, _club.HitState);
@@ -665,5 +667,196 @@ public class PlayTests : GameTest
 		Play();
 		Touch(OnBall());
 		Assert.Equal(HitState.Setup, _club.HitState);
+	}
+
+	// ---- 26 Small scene parts ----
+
+	[Fact]
+	public void SmallLevelPartsShowAndTurnAsTheirNamesSay()
+	{
+		Dictionary<string, GUIText> shown = new Dictionary<string, GUIText>();
+		Func<string, GameObject> text = name => (shown[name] = Make<GUIText>(name)).gameObject;
+		Transform sign = null, head = null, steady = null, page = null;
+		GameObject chase = null, blimp = null;
+		doEfx efx = null;
+		StringWriter log = new StringWriter();
+		EngineHost.Log = log;
+		Play(() => {
+			text("levelName").AddComponent<levelName>();
+			text("pinDist").AddComponent<pinDist>();
+			text("hitStrength").AddComponent<hitStrength>();
+			text("ballSpeed").AddComponent<ballSpeed>();
+			text("getUDID").AddComponent<getUDID>();
+			text("versionSet").AddComponent<versionSet>().VersionControl = Make<VersionControl>("Version");
+			text("versionGet").AddComponent<versionGet>();
+			sign = Make<LookAt>("Sign").transform;
+			sign.position = new Vector3(5, 1, 5);
+			head = Go("Head", Z(0), _ball.gameObject).transform;
+			head.gameObject.AddComponent<BallBot>();
+			steady = Go("Steady", Z(0), head.gameObject).transform;
+			steady.gameObject.AddComponent<Stabilize>();
+			BotLines lines = Make<BotLines>("Lines");
+			lines.gameObject.AddComponent<LineRenderer>();
+			lines.anchor = sign;
+			lines.botAnchor = head;
+			CamSwitcher switcher = Make<CamSwitcher>("CamSwitcher");
+			switcher.ChaseCam = chase = GameObject.Find("MainCamera");
+			switcher.BlimpCam = blimp = Go("BlimpCam", new Vector3(0, 30, 0));
+			blimp.AddComponent<Camera>();
+			Make<AudioSnoop>("AudioSnoop");
+			page = Go("Page", new Vector3(0, 2, 3)).transform;
+			page.gameObject.AddComponent<SphereCollider>();
+			page.gameObject.AddComponent<touch2DragTai>().levelToLoad = 3;
+			efx = Make<doEfx>("Efx");
+			efx.moveThis = new GameObject("Marker");
+			efx.writeThis = Make<GUIText>("EfxName");
+			efx.createThis = new[] { Prefab("Spark"), Prefab("Smoke") };
+		});
+		EngineHost.Log = null;
+		Assert.Equal("Level: Level2", shown["levelName"].text);
+		Assert.Equal("3D Distance to Pin: 30", shown["pinDist"].text);
+		Assert.Equal("Hit Strength: 0", shown["hitStrength"].text);
+		Assert.Equal("Ball Velocity: " + Vector3.zero, shown["ballSpeed"].text);
+		Assert.Equal(SystemInfo.deviceModel + " - " + SystemInfo.deviceUniqueIdentifier, shown["getUDID"].text);
+		Assert.Equal("Build: 1.0", shown["versionSet"].text);
+		Assert.Equal("Build: 1.0", shown["versionGet"].text);
+		Assert.Contains("/HoleTee/InTheHole: ", log.ToString());
+		Vector3 toCamera = (MainCam.Camera.transform.position - sign.position).normalized;
+		Assert.True(Vector3.Dot(sign.forward, toCamera) > 0.999f);
+		Assert.Equal("Efx #0 - Spark", efx.writeThis.text);
+
+		// The page follows a drag up; the effects marker follows the mouse and spawns the effect.
+		Vector3 onPage = MainCam.Camera.WorldToScreenPoint(page.position);
+		Touch(new Vector2(onPage.x, onPage.y));
+		Assert.NotEqual(Vector3.zero, efx.moveThis.transform.position);
+		Assert.Equal(efx.moveThis.transform.position, GameObject.Find("Spark(Clone)").transform.position);
+		EngineHost.MouseAt(onPage.x, onPage.y + 100);
+		EngineHost.Frame();
+		Release();
+		Assert.True(page.position.y > 2.5f);
+		EngineHost.Click(60, Screen.height - 40);
+		Assert.Equal("Efx #1 - Smoke", efx.writeThis.text);
+
+		Quaternion still = steady.rotation;
+		Shoot(155, 150, () => Assert.NotEqual("Hit Strength: 0", shown["hitStrength"].text));
+		EngineHost.RunFor(0.5f);
+		Assert.Equal("Ball Velocity: " + Body.velocity, shown["ballSpeed"].text);
+		Assert.True(Vector3.Dot(head.forward, _ball.Facing) > 0.99f);
+		Assert.Equal(still, steady.rotation);
+		EngineHost.PressKey(KeyCode.C);
+		Assert.True(blimp.activeInHierarchy && !chase.activeInHierarchy);
+		Assert.Equal(blimp.GetComponent<Camera>(), BallHit.MainCamera);
+		EngineHost.PressKey(KeyCode.C);
+		Assert.True(chase.activeInHierarchy && !blimp.activeInHierarchy);
+		Assert.Empty(EngineHost.Errors);
+		EngineHost.Click(Screen.width - 70, Screen.height - 25);
+		Assert.Equal("Level3", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SmallScreenPartsFitTurnSpawnAndFilterAsTheirNamesSay()
+	{
+		EngineHost.Reset(PrefsPath, 1280, 720);
+		SystemInfo.deviceModel = "samsung GT-P5113";
+		GUITexture panel = null;
+		Camera cam43 = null, gui43 = null;
+		GUIText demo = null, toggled = null;
+		Transform wheel = null, wheelX = null, rocket = null;
+		Button toggle = null;
+		GameObject a = null, lowOnly = null, highOnly = null, platform = null;
+		Rigidbody kicked = null;
+		try
+		{
+			Scene("Main", () => {
+				MakeInput();
+				Make<FontSelector>("FontSelector");
+				panel = Make<GUITexture>("Panel");
+				AspectMaintain aspect = panel.gameObject.AddComponent<AspectMaintain>();
+				aspect.AspectWidth = 4;
+				aspect.AspectHeight = 3;
+				cam43 = Make<Camera>("Cam43");
+				cam43.gameObject.AddComponent<AspectMaintainCam>();
+				gui43 = Make<Camera>("GuiCam");
+				gui43.gameObject.layer = 30;
+				gui43.gameObject.AddComponent<GuiCam43>();
+				Make<GUIText>("Title").gameObject.AddComponent<DropShadow>();
+				TextBlock block = Make<TextBlock>("Block");
+				block.Caption = "Hello";
+				block.Font = (Font)Resources.Load("Fonts/Font24", typeof(Font));
+				demo = Make<GUIText>("Demo");
+				demo.gameObject.AddComponent<DemoControl>();
+				wheel = Make<SpinSelect>("Wheel").transform;
+				wheel.GetComponent<SpinSelect>().totalItems = 4;
+				wheelX = Make<SpinSelectX>("WheelX").transform;
+				rocketEng engine = Make<rocketEng>("Rocket");
+				engine.flames = Make<ParticleSystem>("Flames", engine.gameObject);
+				engine.scaleSpeed = 2;
+				rocket = engine.transform;
+				Make<PlayPrefab>("Player").animthing = Prefab("Anim");
+				ToggleGOs toggler = Make<ToggleGOs>("Toggler");
+				toggler.BtnToggle = toggle = Icon("Toggle", 0);
+				toggler.ToggledText = toggled = Make<GUIText>("Toggled");
+				toggler.ThingsToToggle = new[] { a = new GameObject("A"), new GameObject("B") };
+				kicked = Make<killSphere>("Kicked").gameObject.AddComponent<Rigidbody>();
+				kicked.useGravity = false;
+				kicked.GetComponent<killSphere>().maxForce = 10;
+				makeMoveKill maker = Make<makeMoveKill>("Maker");
+				maker.thingToCreate = Prefab("Thing");
+				maker.createFreq = 0.5f;
+				maker.lifetime = 1;
+				maker.xSpeed = 2;
+				lowOnly = Make<KillOnSelectedDevices>("LowKilled").gameObject;
+				highOnly = Make<KillOnSelectedDevices>("HighKilled").gameObject;
+				highOnly.GetComponent<KillOnSelectedDevices>().KillIfHigh = true;
+				highOnly.GetComponent<KillOnSelectedDevices>().KillIfLow = false;
+				platform = Make<platformSpecific>("Platform").gameObject;
+				Make<MobileOnly>("Mobile");
+			});
+			EngineHost.Load("Main");
+			EngineHost.Frame();
+			// A 4:3 design on a 16:9 screen.
+			Assert.Equal(0.75f, panel.transform.localScale.x, 3);
+			Assert.Equal(new Rect(0.125f, 0, 0.75f, 1), cam43.rect);
+			Assert.Equal(new Rect(0.125f, 0, 0.75f, 1), gui43.rect);
+			GUIText shadow = GameObject.Find("Drop Shadow Title").GetComponent<GUIText>();
+			Assert.Equal(new Color(0, 0.3f, 0.4f, 0.9f), shadow.material.color);
+			Assert.Equal("Hello", GameObject.Find("ButtonText_Block").GetComponent<GUIText>().text);
+			Assert.True(GameStats.IsDemo && demo.enabled);
+			Assert.Equal(2, LevelsInfo.MaxPlayStage);
+			Assert.True(lowOnly == null && platform == null && highOnly != null);
+			Assert.Null(GameObject.Find("Mobile").GetComponent<MobileOnly>());
+			Assert.True(kicked.velocity.magnitude > 0);
+
+			EngineHost.PressKey(KeyCode.RightArrow);
+			EngineHost.Click(300, 360);
+			EngineHost.Key(KeyCode.UpArrow, true);
+			EngineHost.Key(KeyCode.Space, true);
+			EngineHost.RunFor(0.6f);
+			EngineHost.Key(KeyCode.UpArrow, false);
+			EngineHost.Key(KeyCode.Space, false);
+			Assert.True(rocket.localScale.z > 1.05f && rocket.GetComponent<rocketEng>().flames.emissionRate > 2);
+			Assert.NotNull(GameObject.Find("Anim(Clone)"));
+			GameObject thing = GameObject.Find("Thing(Clone)");
+			Assert.True(thing.transform.position.x > 0);
+			EngineHost.RunFor(2.5f);
+			Assert.Equal(90f, wheel.eulerAngles.y, 1);
+			Assert.Equal(90f, wheelX.eulerAngles.y, 0);
+			Assert.Null(GameObject.Find("Anim(Clone)"));
+			Assert.True(thing == null);
+
+			Press(toggle);
+			Assert.Equal("OFF: A", toggled.text);
+			Assert.False(a.activeInHierarchy);
+			Press(toggle);
+			Assert.Equal("OFF: B", toggled.text);
+			Assert.True(a.activeInHierarchy);
+			Assert.Empty(EngineHost.Errors);
+		}
+		finally
+		{
+			SystemInfo.deviceModel = "PC";
+			GameStats.IsDemo = false;
+			LevelsInfo.Initialize();
+		}
 	}
 }

@@ -41,6 +41,8 @@ static class Program
 		for (float t = 0; t < seconds && Application.loadedLevelName == scene; t += 1f / 30f)
 			EngineHost.Frame();
 		Console.WriteLine("Scene: " + Application.loadedLevelName + " (build index " + Application.loadedLevel + ") after " + Time.time.ToString("0.0") + " s");
+		foreach (string error in EngineHost.Errors) Console.WriteLine("Script error: " + error);
+		EngineHost.Errors.Clear();
 	}
 
 	static void ShowPrefs(string path)
@@ -55,6 +57,7 @@ static class Program
 	{
 		new GameObject("MouseEvents").AddComponent<MouseEvents>();
 		new GameObject("KeyEvents").AddComponent<KeyEvents>();
+		new GameObject("FontSelector").AddComponent<FontSelector>();
 	}
 
 	static void BuildTitle()
@@ -91,6 +94,7 @@ static class Program
 		go.transform.parent = menu.transform;
 		go.transform.localScale = Vector3.zero;
 		Button button = go.AddComponent<Button>();
+		button.Font = (Font)Resources.Load("Fonts/Font32", typeof(Font));
 		button.Caption = caption;
 		button.Location = new Rect(412, 500 - row * 80, 200, 60);
 		return button;

@@ -40,18 +40,23 @@ public abstract class GameTest : IDisposable
 		return go.AddComponent<T>();
 	}
 
-	// The MouseEvents and KeyEvents objects that each scene holds.
+	// The MouseEvents, KeyEvents and FontSelector objects that each scene holds.
 	protected static void MakeInput()
 	{
 		Make<MouseEvents>("MouseEvents");
 		Make<KeyEvents>("KeyEvents");
+		Make<FontSelector>("FontSelector");
 	}
 
-	// A button as the scenes hold them: a pixel rectangle on a zero-scale object.
+	// A button as the scenes hold them: a pixel rectangle on a zero-scale object, with the font
+	// that FontScaler swaps for the size that fits the screen, and the GUITexture that Button adds
+	// in the editor (a dialog sets its buttons' look before their Awake).
 	protected static Button MakeButton(string name, int row, GameObject parent = null)
 	{
 		Button button = Make<Button>(name, parent);
+		button.gameObject.AddComponent<GUITexture>();
 		button.transform.localScale = Vector3.zero;
+		button.Font = (Font)Resources.Load("Fonts/Font32", typeof(Font));
 		button.Caption = name;
 		button.Location = new Rect(412, 700 - row * 60, 200, 50);
 		return button;

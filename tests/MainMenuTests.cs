@@ -56,23 +56,6 @@ public class MainMenuTests : GameTest
 		});
 	}
 
-	// The scenes' buttons carry a font, which FontScaler swaps for the size that fits the screen
-	// from the fonts that the scene's FontSelector lists, and the GUITexture that Button adds in
-	// the editor (a dialog sets its buttons' look before their Awake).
-	new static Button MakeButton(string name, int row, GameObject parent)
-	{
-		Button button = GameTest.MakeButton(name, row, parent);
-		button.gameObject.AddComponent<GUITexture>();
-		button.Font = (Font)Resources.Load("Fonts/Font32", typeof(Font));
-		return button;
-	}
-
-	new static void MakeInput()
-	{
-		GameTest.MakeInput();
-		Make<FontSelector>("FontSelector");
-	}
-
 	void LoadMain()
 	{
 		EngineHost.Load("Main");

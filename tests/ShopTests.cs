@@ -19,20 +19,10 @@ public class ShopTests : GameTest
 		PlayGameServices.SubmittedScores.Clear();
 	}
 
-	// A button as the scenes hold them: with the GUITexture it gives itself in the editor, its
-	// caption's font, and the FontSelector that scales it.
-	static new Button MakeButton(string name, int row, GameObject parent = null)
-	{
-		Button button = GameTest.MakeButton(name, row, parent);
-		button.gameObject.AddComponent<GUITexture>();
-		button.Font = (Font)Resources.Load("Fonts/Font32", typeof(Font));
-		if (UnityEngine.Object.FindObjectOfType(typeof(FontSelector)) == null) Make<FontSelector>("FontSelector");
-		return button;
-	}
-
 	// Each public Button field of the menu gets a button of its own row, as the scene sets them.
-	static void MakeButtons(Component menu, int row = 0)
+	static void MakeButtons(Component menu)
 	{
+		int row = 0;
 		foreach (FieldInfo field in menu.GetType().GetFields())
 			if (field.FieldType == typeof(Button))
 				field.SetValue(menu, MakeButton(field.Name, row++, menu.gameObject));
@@ -77,6 +67,7 @@ public class ShopTests : GameTest
 		return lookup;
 	}
 
+	// A button of the row at x pixels from the left.
 	static Button MakeButton(string name, int row, float x, GameObject parent)
 	{
 		Button button = MakeButton(name, row, parent);
@@ -95,6 +86,7 @@ public class ShopTests : GameTest
 		return slot;
 	}
 
+	// The three images of a tech tree branch's row: one a level.
 	static GameObject[] MakeImages(string name, GameObject parent)
 	{
 		return Enumerable.Range(0, 3).Select(i => Make<GUITexture>(name + i, parent).gameObject).ToArray();
@@ -107,8 +99,9 @@ public class ShopTests : GameTest
 	PluginEquipMenu _equip;
 	ShopShelfMenu _shop;
 
-	// The Plugins scene (with the Achievements object kept from the start): its menu; the equip tab (the bot's three slots beside an icon a plugin) on
-	// top, the shop tab (shelf, buy dialog, tech tree) behind it.
+	// The Plugins scene, with the Achievements object kept from the start: its menu; on top the equip
+	// tab (the bot's three slots beside an icon per plugin), behind it the shop tab (the shelf, its
+	// buy dialog and tech tree).
 	void BuildPluginsScreen()
 	{
 		MakeInput();
@@ -165,6 +158,7 @@ public class ShopTests : GameTest
 			new TabSpec { Button = _shopTab = MakeButton("ShopTab", 4), Tab = shopTab } };
 	}
 
+	// A drag with the mouse from the object's place to a place on screen (as fractions of it).
 	static void Drag(GameObject from, Vector3 to)
 	{
 		EngineHost.MouseAt(from.transform.position.x * Screen.width, from.transform.position.y * Screen.height);
@@ -195,6 +189,7 @@ public class ShopTests : GameTest
 		Assert.Equal(1, PluginLookup.GetPluginSlotP(PluginKind.Brakes));
 		Assert.Equal("Brakes", _equip.InfoText.text);
 
+		// Jump dragged out of the bot: switched off, home again.
 		Drag(_icons[1], new Vector3(0.3f, 0.5f, 0f));
 		EngineHost.RunFor(1f);
 		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Jump));
@@ -233,6 +228,84 @@ public class ShopTests : GameTest
 		Assert.Equal("Brakes 3", _shop.ShopSlots[0].TextTitle.text);
 		Assert.Equal(1, UnityEngine.Object.FindObjectsOfType(typeof(TechTreeBranch)).Cast<TechTreeBranch>().Single().Locks.Count(l => l != null));
 		Assert.Contains("Plugin_Acquired_L2", PlayGameServices.UnlockedAchievements);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void PluginsMenuOkSavesLevelAndSlotForTheNextLevelsHud()
+	{
+		PluginsMenu menu = null;
+		PluginHud hud = null;
+		Scene("Plugins", () => {
+			MakeInput();
+			MakePluginLookup();
+			menu = Make<PluginsMenu>("PluginsMenu");
+			MakeButtons(menu);
+			menu.ThingsToDisable = new GameObject[0];
+			menu.ReturnToScene = "Level2";
+			menu.PluginDescription = Make<GUIText>("Description");
+			Camera camera = Make<Camera>("Camera");
+			menu.ColliderButtons = Enumerable.Range(0, 2).Select(i => {
+				ColliderButton slot = Make<ColliderButton>("Slot" + i);
+				slot.ViewCamera = camera;
+				Make<TextMesh>("Text", slot.gameObject).gameObject.AddComponent<MeshRenderer>();
+				return slot; }).ToArray();
+			menu.PluginSpecs = new[] { PluginKind.Jump, PluginKind.Brakes }.Select((kind, i) =>
+				new PluginSpecifier { PluginKind = kind, Button = MakeButton(kind.ToString(), 3 + i) }).ToArray();
+		});
+		Scene("Level2", () => {
+			MakeInput();
+			MakePluginLookup();
+			hud = Make<PluginHud>("PluginHud");
+			hud.Icons = new Button[3];
+			hud.Spacers = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject frame = new GameObject("IconFrame" + i);
+				frame.transform.parent = hud.transform;
+				hud.Icons[i] = MakeButton("Icon" + i, i, frame);
+				hud.Spacers[i] = new GameObject("Spacer" + i);
+			}
+		});
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Brakes, 1);
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		Assert.Equal("Jump 1", menu.ColliderButtons[0].Text);
+		Press(menu.PluginSpecs[1].Button);
+		Assert.Equal("Brakes 1", menu.ColliderButtons[1].Text);
+		Press(menu.OkButton);
+		Assert.Equal("Level2", Application.loadedLevelName);
+		EngineHost.Frame();
+		Assert.Equal(PluginKind.Jump, hud.Icons[0].Memo);
+		Assert.Equal(PluginKind.Brakes, hud.Icons[1].Memo);
+		Assert.True(hud.Icons[1].ButtonEnabled);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void PlugInMenuPausesWhileOpenAndAcceptClosesIt()
+	{
+		PlugInMenu menu = null;
+		GameObject hud = null;
+		Scene("Plugins", () => {
+			MakeInput();
+			hud = new GameObject("Hud");
+			Button menuButton = MakeButton("Menu", 0);
+			menu = Make<PlugInMenu>("PlugInMenu");
+			menu.MenuButton = menuButton;
+			menu.ThingsToDisable = new[] { hud };
+		});
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(hud.active);
+		Assert.False(menu.MenuButton.ButtonEnabled);
+		// Accept, at (870, 680, 80, 30) on the 1024 x 768 GUI from the top.
+		EngineHost.Click(900, 768 - 695);
+		Assert.False(menu.gameObject.active);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(hud.active);
+		Assert.True(menu.MenuButton.ButtonEnabled);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -321,9 +394,9 @@ public class ShopTests : GameTest
 		Assert.Equal(new long[] { 45000, 45000 }, PlayGameServices.SubmittedScores.Select(s => s.score));
 		Assert.All(PlayGameServices.SubmittedScores, s => Assert.Equal("Points", s.board));
 
-		// The player refuses to sign in: the next start doesn't ask again.
-		PlayGameServices.SignInAnswer = false;
+		// Signed out, the player refuses the sign-in at the next start: the start after doesn't ask.
 		PlayGameServices.signOut();
+		PlayGameServices.SignInAnswer = false;
 		Restart();
 		EngineHost.Load("Main");
 		EngineHost.Frame();
@@ -370,6 +443,143 @@ public class ShopTests : GameTest
 		Assert.Equal(0, GameStats.UserTotalPointsP);
 		Press(dev.Back);
 		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// The rules: plugin levels and slots.
+
+	[Fact]
+	public void PluginLookupGivesTheBotItsDefaultPluginsButKeepsWhatWasBought()
+	{
+		Scene("Plugins", () => MakePluginLookup());
+		GameStats.CurrentBotIdP = (int)BotId.Tork;
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Shields, 2);
+		EngineHost.Load("Plugins");
+		// Tork's defaults are Shields and DeadEye; Shields, bought and left off, stays so.
+		Assert.Equal(2, PluginLookup.GetPluginAvailLevelP(PluginKind.Shields));
+		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Shields));
+		Assert.Equal(-1, PluginLookup.GetPluginSlotP(PluginKind.Shields));
+		Assert.Equal(1, PluginLookup.GetPluginAvailLevelP(PluginKind.DeadEye));
+		Assert.Equal(1, PluginLookup.GetPluginActiveLevelP(PluginKind.DeadEye));
+		Assert.Equal(0, PluginLookup.GetPluginSlotP(PluginKind.DeadEye));
+		Assert.Equal(0, PluginLookup.GetPluginAvailLevelP(PluginKind.Jump));
+		Assert.Equal("Slows the rolling ball.\nHigher levels stop faster.", PluginLookup.ThePluginLookup.GetInfo(PluginKind.Brakes).Description);
+	}
+
+	[Fact]
+	public void PluginDatasPowerFollowsTheActiveLevelUntilSpentInTheLevel()
+	{
+		Scene("Level2", () => Make<PluginDatas>("PluginDatas").Datas = new[] {
+			new PluginData { Kind = PluginKind.Jump, PowerLevels = new[] { 0f, 5f, 8f } } });
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Jump, 2);
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Brakes, 3);
+		PluginLookup.SetPluginActiveLevelP(PluginKind.Mulligan, 1);
+		EngineHost.Load("Level2");
+		// The power of the active level; with no data, level 1 is worth 1; past the data, nothing.
+		Assert.Equal(8f, PluginDatas.GetPower(PluginKind.Jump));
+		Assert.True(PluginDatas.IsActive(PluginKind.Jump));
+		Assert.Equal(0f, PluginDatas.GetPower(PluginKind.Brakes));
+		Assert.Equal(1f, PluginDatas.GetPower(PluginKind.Mulligan));
+		Assert.False(PluginDatas.IsActive(PluginKind.Steering));
+		Assert.Equal(0f, PluginDatas.GetPower(PluginKind.Steering));
+		// A mulligan spent lasts for the level.
+		PluginDatas.SetPower(PluginKind.Mulligan, 0f);
+		Assert.Equal(0f, PluginDatas.GetPower(PluginKind.Mulligan));
+		EngineHost.Load("Level2");
+		Assert.Equal(1f, PluginDatas.GetPower(PluginKind.Mulligan));
+	}
+
+	[Fact]
+	public void PluginEquipSwapsAnOccupiedSlotKeepsANudgeAndReturnsADropAwayFromTheSlots()
+	{
+		Scene("Plugins", BuildPluginsScreen);
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Brakes, 2);
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		// Brakes onto Jump's slot: Jump flies home, switched off.
+		Drag(_icons[0], _botSlots[0].transform.position);
+		EngineHost.RunFor(1f);
+		Assert.Equal(2, PluginLookup.GetPluginActiveLevelP(PluginKind.Brakes));
+		Assert.Equal(0, PluginLookup.GetPluginSlotP(PluginKind.Brakes));
+		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Jump));
+		Assert.Equal(_equip.transform, _icons[1].transform.parent);
+
+		// Jump dropped on the bot's side but away from its slots: home again.
+		Drag(_icons[1], new Vector3(0.9f, 0.6f, 0f));
+		EngineHost.RunFor(1f);
+		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Jump));
+		Assert.InRange(Vector2.Distance(new Vector2(0.1f, 0.2f), _icons[1].transform.position), 0f, 0.001f);
+
+		// Brakes nudged within its slot: it stays in.
+		Vector3 installed = _icons[0].transform.localPosition;
+		Drag(_icons[0], _botSlots[0].transform.position + new Vector3(0.05f, 0f, 0f));
+		Assert.Equal(installed, _icons[0].transform.localPosition);
+		Assert.Equal(2, PluginLookup.GetPluginActiveLevelP(PluginKind.Brakes));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void PluginsShopRefusesWhatTheCoinsDontPayAndStopsAtTheMaxLevel()
+	{
+		Scene("Plugins", BuildPluginsScreen);
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Brakes, 2);
+		GameStats.CoinsP = 29;
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		Press(_shopTab);
+		Press(_shop.ShopSlots[0].PluginButton);
+		EngineHost.RunFor(0.4f);
+		// 30 coins for level 3: OK is off, pressing it does nothing.
+		Assert.False(_shop.BuyDialog.ButtonOk.ButtonEnabled);
+		Press(_shop.BuyDialog.ButtonOk);
+		Press(_shop.BuyDialog.ButtonCancel);
+		EngineHost.RunFor(0.4f);
+		Assert.False(_shop.BuyDialog.gameObject.active);
+		Assert.Equal(29, GameStats.CoinsP);
+		Assert.Equal(2, PluginLookup.GetPluginAvailLevelP(PluginKind.Brakes));
+
+		// With the coins for it, the last level; a plugin switched off stays off.
+		GameStats.CoinsP = 30;
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		Press(_shopTab);
+		Press(_shop.ShopSlots[0].PluginButton);
+		EngineHost.RunFor(0.4f);
+		Press(_shop.BuyDialog.ButtonOk);
+		EngineHost.RunFor(0.4f);
+		Assert.Equal(0, GameStats.CoinsP);
+		Assert.Equal(3, PluginLookup.GetPluginAvailLevelP(PluginKind.Brakes));
+		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Brakes));
+		Assert.Equal("Max Level", _shop.ShopSlots[0].TextCost.text);
+		Assert.False(_shop.ShopSlots[0].PluginButton.ButtonEnabled);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	// The rules: achievements' thresholds.
+
+	[Fact]
+	public void AchievementsUnlockAtTheirThresholds()
+	{
+		Scene("Main", () => MakeAchievements());
+		EngineHost.Load("Main");
+		EngineHost.Frame();
+		Achievements a = Achievements.TheAchievements;
+		Assert.Equal(new[] { "Played_Hours_5", "Played_Hours_10", "Played_Hours_24" }, Sent(() => a.RecordHours(49)));
+		Assert.Equal(new[] { "Strokes_30", "Strokes_50" }, Sent(() => a.RecordStrokes(99)));
+		Assert.Equal(new[] { "HoleInOne_5", "HoleInOne_1" }, Sent(() => a.CheckHolesInOne(9)));
+		Assert.Equal(new[] { "Complete_Level_10", "Complete_Level_20", "Complete_Level_30" }, Sent(() => a.RecordLevelCompleted(34)));
+		Assert.Empty(Sent(() => a.RecordLevelCompleted(49)));
+		Assert.Equal(new[] { "Completed_Bonus_Levels" }, Sent(() => a.RecordLevelCompleted(50)));
+		Assert.Equal(new[] { "Plugin_Acquired_L2" }, Sent(() => a.RecordPluginAcquired(2)));
+		Assert.Empty(Sent(() => a.RecordMedals(MedalLevel.Bronze)));
+		Assert.Equal(new[] { "First_Silver_Medal" }, Sent(() => a.RecordMedals(MedalLevel.Silver)));
+		Assert.Empty(Sent(() => a.RecordGameMode(ScoreMode.TimePar)));
+		Assert.Equal(new[] { "Played_StrokesAttack" }, Sent(() => a.RecordGameMode(ScoreMode.StrokesAttack)));
+		Assert.Equal(new[] { "Hidden_Level_Unlock_5", "Hidden_Level_Unlock_10" }, Sent(() => a.RecordHiddenLevelsUnlocked(14)));
+		Assert.Empty(Sent(() => a.RecordUnlockBot(BotId.Orbit)));
+		Assert.Equal(new[] { "Unlock_Tork" }, Sent(() => a.RecordUnlockBot(BotId.Tork)));
+		Assert.Empty(Sent(() => a.RecordPoints(19999)));
+		Assert.Equal(19999, PlayGameServices.SubmittedScores.Single().score);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

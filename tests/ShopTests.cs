@@ -215,6 +215,11 @@ public class ShopTests : GameTest
 		Assert.Equal("25", _shop.CoinCountText.text);
 		Assert.Equal("Brakes 2", _shop.ShopSlots[0].TextTitle.text);
 		Assert.Equal("20", _shop.ShopSlots[0].TextCost.text);
+		Press(_shop.ClassButtons[1]);
+		Assert.Equal("Force", _shop.TheTechTree.Caption.text);
+		Assert.Equal("Jump 2", _shop.ShopSlots[0].TextTitle.text);
+		Assert.Equal("", _shop.ShopSlots[1].TextTitle.text);
+		Press(_shop.ClassButtons[0]);
 
 		Press(_shop.ShopSlots[0].PluginButton);
 		EngineHost.RunFor(0.4f);
@@ -231,28 +236,34 @@ public class ShopTests : GameTest
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	PluginsMenu _menu;
+
+	// The plugins menu of a level: the bot's two 3-D slots, a button for Jump, Brakes and Steering.
+	void BuildPluginsMenu()
+	{
+		MakeInput();
+		MakePluginLookup();
+		_menu = Make<PluginsMenu>("PluginsMenu");
+		MakeButtons(_menu);
+		_menu.ThingsToDisable = new GameObject[0];
+		_menu.ReturnToScene = "Level2";
+		_menu.PluginDescription = Make<GUIText>("Description");
+		Camera camera = Make<Camera>("Camera");
+		_menu.ColliderButtons = Enumerable.Range(0, 2).Select(i => {
+			ColliderButton slot = Make<ColliderButton>("Slot" + i);
+			slot.ViewCamera = camera;
+			Make<TextMesh>("Text", slot.gameObject).gameObject.AddComponent<MeshRenderer>();
+			return slot; }).ToArray();
+		_menu.PluginSpecs = new[] { PluginKind.Jump, PluginKind.Brakes, PluginKind.Steering }.Select((kind, i) =>
+			new PluginSpecifier { PluginKind = kind, Button = MakeButton(kind.ToString(), 3 + i) }).ToArray();
+		foreach (PluginSpecifier spec in _menu.PluginSpecs) spec.Button.IsCheckbox = true;
+	}
+
 	[Fact]
 	public void PluginsMenuOkSavesLevelAndSlotForTheNextLevelsHud()
 	{
-		PluginsMenu menu = null;
 		PluginHud hud = null;
-		Scene("Plugins", () => {
-			MakeInput();
-			MakePluginLookup();
-			menu = Make<PluginsMenu>("PluginsMenu");
-			MakeButtons(menu);
-			menu.ThingsToDisable = new GameObject[0];
-			menu.ReturnToScene = "Level2";
-			menu.PluginDescription = Make<GUIText>("Description");
-			Camera camera = Make<Camera>("Camera");
-			menu.ColliderButtons = Enumerable.Range(0, 2).Select(i => {
-				ColliderButton slot = Make<ColliderButton>("Slot" + i);
-				slot.ViewCamera = camera;
-				Make<TextMesh>("Text", slot.gameObject).gameObject.AddComponent<MeshRenderer>();
-				return slot; }).ToArray();
-			menu.PluginSpecs = new[] { PluginKind.Jump, PluginKind.Brakes }.Select((kind, i) =>
-				new PluginSpecifier { PluginKind = kind, Button = MakeButton(kind.ToString(), 3 + i) }).ToArray();
-		});
+		Scene("Plugins", BuildPluginsMenu);
 		Scene("Level2", () => {
 			MakeInput();
 			MakePluginLookup();
@@ -270,10 +281,10 @@ public class ShopTests : GameTest
 		PluginLookup.SetPluginAvailLevelP(PluginKind.Brakes, 1);
 		EngineHost.Load("Plugins");
 		EngineHost.Frame();
-		Assert.Equal("Jump 1", menu.ColliderButtons[0].Text);
-		Press(menu.PluginSpecs[1].Button);
-		Assert.Equal("Brakes 1", menu.ColliderButtons[1].Text);
-		Press(menu.OkButton);
+		Assert.Equal("Jump 1", _menu.ColliderButtons[0].Text);
+		Press(_menu.PluginSpecs[1].Button);
+		Assert.Equal("Brakes 1", _menu.ColliderButtons[1].Text);
+		Press(_menu.OkButton);
 		Assert.Equal("Level2", Application.loadedLevelName);
 		EngineHost.Frame();
 		Assert.Equal(PluginKind.Jump, hud.Icons[0].Memo);
@@ -431,16 +442,22 @@ public class ShopTests : GameTest
 		Assert.True(LockSettings.IsLevelModeUnlocked(35, ScoreMode.TimeAttack));
 		Assert.True(GameStats.GetHasBotIdP(BotId.Tess));
 		Assert.Contains("Completed_Bonus_Levels", PlayGameServices.UnlockedAchievements);
+		Press(dev.ResetScore);
+		Press(dev.ResetCoins);
 		Press(dev.ResetLevels);
+		Assert.Equal(0, GameStats.UserTotalPointsP);
+		Assert.Equal(0, GameStats.CoinsP);
 		Assert.False(LockSettings.IsStageUnlocked(4));
 		Assert.False(LockSettings.IsLevelModeUnlocked(35, ScoreMode.StrokesPar));
 		GameStats.CurrentBotIdP = 3;
 		Press(dev.ResetBots);
 		Assert.False(GameStats.GetHasBotIdP(BotId.Tess));
 		Assert.Equal(1, GameStats.CurrentBotIdP);
+		Press(dev.UnlockCoins);
+		Press(dev.UnlockLevels);
 		Press(dev.ResetAll);
 		Assert.Equal(0, GameStats.CoinsP);
-		Assert.Equal(0, GameStats.UserTotalPointsP);
+		Assert.False(LockSettings.IsStageUnlocked(4));
 		Press(dev.Back);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Empty(EngineHost.Errors);
@@ -487,6 +504,35 @@ public class ShopTests : GameTest
 		Assert.Equal(0f, PluginDatas.GetPower(PluginKind.Mulligan));
 		EngineHost.Load("Level2");
 		Assert.Equal(1f, PluginDatas.GetPower(PluginKind.Mulligan));
+	}
+
+	[Fact]
+	public void PluginsMenuStepsALevelUpThenOffAndTakesNoMoreThanTheSlots()
+	{
+		Scene("Plugins", BuildPluginsMenu);
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Brakes, 2);
+		PluginLookup.SetPluginAvailLevelP(PluginKind.Steering, 1);
+		EngineHost.Load("Plugins");
+		EngineHost.Frame();
+		Button brakes = _menu.PluginSpecs[1].Button, steering = _menu.PluginSpecs[2].Button;
+		Press(brakes);
+		Press(steering);
+		Assert.False(steering.ButtonOn);
+		Assert.Equal("Brakes 1", _menu.ColliderButtons[1].Text);
+		Press(brakes);
+		Assert.Equal("Brakes 2", _menu.ColliderButtons[1].Text);
+		Assert.True(brakes.ButtonOn);
+		Press(brakes);
+		Assert.Equal("<empty>", _menu.ColliderButtons[1].Text);
+		Assert.False(brakes.ButtonOn);
+		Press(steering);
+		Assert.Equal("Steering 1", _menu.ColliderButtons[1].Text);
+		// Cancel keeps nothing.
+		Press(_menu.CancelButton);
+		Assert.Equal("Level2", Application.loadedLevelName);
+		Assert.Equal(0, PluginLookup.GetPluginActiveLevelP(PluginKind.Steering));
+		Assert.Equal(-1, PluginLookup.GetPluginSlotP(PluginKind.Steering));
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

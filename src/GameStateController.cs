@@ -1,9 +1,10 @@
 /*
  * Drives each level through start, intro, play and ending with static state that survives scene
- * loads. Awake registers the scene's controller and enters StartLevel. With no camera flight
- * present, the chain goes straight to DoFlightEnded, which starts bot folding when a BotFold
- * exists and otherwise calls DoBotFoldingEnded. That method switches to Playing and starts ball
- * setup and camera follow. DoEndLevel runs the wrap-up coroutine on the registered controller.
+ * loads. Awake registers the scene's controller and Start, once the scene's objects are awake,
+ * enters StartLevel. With no camera flight present, the chain goes straight to DoFlightEnded,
+ * which starts bot folding when a BotFold exists and otherwise calls DoBotFoldingEnded. That
+ * method switches to Playing and starts ball setup and camera follow. DoEndLevel runs the wrap-up
+ * coroutine on the registered controller.
  * Scene-loading helpers pass their targets to loader scenes through PlayerPrefs.
  */
 using UnityEngine;
@@ -209,11 +210,11 @@ public class GameStateController : MonoBehaviour {
 		if (string.IsNullOrEmpty(CurrentLevel)) {
 			CurrentLevel = Application.loadedLevelName;
 		}
-		ChangeState(GameState.StartLevel);
 	}
 
 	// Use this for initialization
 	void Start () {
+		ChangeState(GameState.StartLevel);
 	}
 
 	void OnEnable() {

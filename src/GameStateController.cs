@@ -214,6 +214,8 @@ public class GameStateController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// A level left in its intro leaves StartLevel behind, which would keep this one from starting.
+		State = GameState.None;
 		ChangeState(GameState.StartLevel);
 	}
 

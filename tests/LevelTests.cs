@@ -24,7 +24,7 @@ public class LevelTests : GameTest, IDisposable
 	// What the level holds beyond the plain one: a ball, its bot, the hole and the HUD.
 	class Parts
 	{
-		public bool Flight, Fold = true, Track;
+		public bool Flight, Fold = true, Track, Marks;
 		public WinStyle Win = WinStyle.Normal;
 	}
 
@@ -114,6 +114,14 @@ public class LevelTests : GameTest, IDisposable
 				Waypoint to = Make<Waypoint>("To", flight.gameObject);
 				to.transform.position = new Vector3(0, 3, -3);
 				to.Debug_Time = 3;
+			}
+			if (parts.Marks)
+			{
+				CameraWaypoints marks = Make<CameraWaypoints>("CameraWaypoints");
+				marks.BallStart = new GameObject("BallStart").transform;
+				marks.BallStart.position = new Vector3(2, 0, 0);
+				marks.CameraLookAt = new GameObject("CameraLookAt").transform;
+				marks.CameraLookAt.position = new Vector3(12, 0, 10);
 			}
 			if (parts.Track)
 			{
@@ -261,7 +269,7 @@ public class LevelTests : GameTest, IDisposable
 	[Fact]
 	public void LevelStartFliesInFoldsTheBotThenTheCameraFollowsTheBallOnItsTrack()
 	{
-		Level level = BuildLevel(new Parts { Flight = true, Track = true });
+		Level level = BuildLevel(new Parts { Flight = true, Track = true, Marks = true });
 		EngineHost.Load("Level" + Id);
 		EngineHost.RunFor(1f);
 		Assert.Equal(GameState.StartLevel, GameStateController.State);
@@ -273,12 +281,15 @@ public class LevelTests : GameTest, IDisposable
 		Assert.Equal(GameState.StartLevel, GameStateController.State);
 		EngineHost.RunFor(0.7f);
 		Assert.Equal(GameState.Playing, GameStateController.State);
-		level.Ball.transform.position = new Vector3(0, 0, 8);
+		// The ball on its start mark, facing the look-at mark.
+		Assert.Equal(new Vector3(2, 0, 0), level.Ball.transform.position);
+		Assert.InRange(Vector3.Distance(new Vector3(1, 0, 1).normalized, level.Ball.Facing), 0f, 0.001f);
+		level.Ball.transform.position = new Vector3(2, 0, 8);
 		EngineHost.RunFor(2f);
-		// Behind the ball, as near to its wanted place as the track 5 to the left allows.
+		// Behind the ball as it faces, as near to there as the track at x = -5 allows.
 		Vector3 camera = level.Camera.transform.position;
-		Assert.InRange(camera.z, 0.9f, 1.1f);
-		Assert.InRange(camera.x, -4.2f, -4.1f);
+		Assert.InRange(camera.z, 2.95f, 3.15f);
+		Assert.InRange(camera.x, -4.5f, -4.4f);
 		NoErrors();
 	}
 

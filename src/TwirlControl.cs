@@ -24,7 +24,7 @@ using System.Collections.Generic;
 // generic and simply rotates GameObjects (presumably which contains rings of these
 // objects.)
 //
-public class TwirlControl : MonoBehaviour
+public class TwirlControl : GuiComponent
 {
     public GameObject ThingToTwirl;
     /// <summary>
@@ -291,8 +291,8 @@ public class TwirlControl : MonoBehaviour
     //
     void OnEnable()
     {
-        // Hit testing relies only on TruePixelLocation, because this class has no mouse-target
-        // subscription.
+        // Claims presses inside its area, so that the moves and the release of the drag reach it.
+        MouseEvents.GuiMouseTargetEvent += SetMouseTarget;
         MouseEvents.GuiMouseDownEvent += OnStrokeBegin;
         MouseEvents.GuiMousePointEvent += OnStrokePoint;
         MouseEvents.GuiMouseUpEvent += OnStrokeEnd;
@@ -302,6 +302,7 @@ public class TwirlControl : MonoBehaviour
 
     void OnDisable()
     {
+        MouseEvents.GuiMouseTargetEvent -= SetMouseTarget;
         MouseEvents.GuiMouseDownEvent -= OnStrokeBegin;
         MouseEvents.GuiMousePointEvent -= OnStrokePoint;
         MouseEvents.GuiMouseUpEvent -= OnStrokeEnd;

@@ -10,6 +10,7 @@ using UnityEngine;
 static class Program
 {
 	static Button _play;
+	static GUITexture _titleImage;
 
 	static void Main(string[] args)
 	{
@@ -38,8 +39,11 @@ static class Program
 	static void RunUntilSceneChanges(float seconds)
 	{
 		string scene = Application.loadedLevelName;
-		for (float t = 0; t < seconds && Application.loadedLevelName == scene; t += 1f / 30f)
+		for (int frame = 0; frame < seconds * 30 && Application.loadedLevelName == scene; frame++)
+		{
 			EngineHost.Frame();
+			if (scene == "Title" && frame % 10 == 0) Console.WriteLine("  title image alpha " + _titleImage.color.a.ToString("0.00"));
+		}
 		Console.WriteLine("Scene: " + Application.loadedLevelName + " (build index " + Application.loadedLevel + ") after " + Time.time.ToString("0.0") + " s");
 		foreach (string error in EngineHost.Errors) Console.WriteLine("Script error: " + error);
 		EngineHost.Errors.Clear();
@@ -68,7 +72,7 @@ static class Program
 		image.transform.localScale = Vector3.zero;
 		GUITexture texture = image.AddComponent<GUITexture>();
 		texture.pixelInset = new Rect(-512, -384, 1024, 768);
-		image.AddComponent<Title>().ImageFaded = texture;
+		image.AddComponent<Title>().ImageFaded = _titleImage = texture;
 	}
 
 	static void BuildMain()

@@ -16,11 +16,6 @@ public class PlayTests : GameTest
 	GUIText _score;
 	GUITexture _reticle;
 
-	public PlayTests()
-	{
-		if (Environment.GetEnvironmentVariable("PLAY_LOG") != null) EngineHost.Log = Console.Out;
-	}
-
 	static GameObject Go(string name, Vector3 position, GameObject parent = null)
 	{
 		GameObject go = new GameObject(name);
@@ -174,8 +169,8 @@ public class PlayTests : GameTest
 		EngineHost.Frame();
 	}
 
-	// The player touches the ball, drags down by pixels (and sideways by dx) and lets go; a drag
-	// of 155 pixels sends it at about 10 m/s.
+	// The player touches the ball, drags down by pixels (to dx from the screen's middle) and lets
+	// go; a drag of 155 pixels sends it at about 10 m/s.
 	void Shoot(float pixels = 155, float dx = 0, Action aiming = null)
 	{
 		Vector2 from = OnBall();
@@ -208,6 +203,7 @@ public class PlayTests : GameTest
 			Trigger<ComboBonus>(Z(5)).AddToComboMultiplier = 9;
 			coin = MakePickup(8, 100);
 			MakePickup(11, 0, 51);
+			Box("Pit", Z(14), new Vector3(4, 4, 1), true).AddComponent<PlayZone>().TypeOfZone = PlayZone.ZoneType.MustNotEnter;
 		});
 		Shoot();
 		RollTo(12);
@@ -221,10 +217,12 @@ public class PlayTests : GameTest
 		Assert.True(LockSettings.IsLevelModeUnlocked(51, ScoreMode.StrokesPar));
 		Assert.True(LockSettings.IsStageUnlocked(LevelsInfo.BonusStage));
 		Assert.Equal(1, LockSettings.UnlockedHiddenLevelCount);
-		// The next shot starts the combo over.
-		EngineHost.RunFor(3f);
-		Shoot();
+		// The ball falls in the pit and is put back; the next shot starts the combo over.
 		EngineHost.RunFor(0.5f);
+		Assert.Equal(5f, ComboBonus.CurrentComboMultiplier);
+		Shoot();
+		EngineHost.RunFor(0.4f);
+		Assert.Equal(HitState.BallFlying, _club.HitState);
 		Assert.Equal(1f, ComboBonus.CurrentComboMultiplier);
 	}
 
@@ -408,7 +406,7 @@ public class PlayTests : GameTest
 			hud.Spacers = new GameObject[2];
 			for (int i = 0; i < 3; i++)
 			{
-				hud.Icons[i] = Icon("Icon" + i, i, Go("Slot" + i, Vector3.zero, hud.gameObject));
+				hud.Icons[i] = MakeButton("Icon" + i, i, Go("Slot" + i, Vector3.zero, hud.gameObject));
 				if (i < 2) hud.Spacers[i] = Go("Spacer" + i, Vector3.zero, hud.gameObject);
 			}
 		});
@@ -485,21 +483,11 @@ public class PlayTests : GameTest
 
 	// ---- 20 Pause ----
 
-	// A HUD or menu button: an image, without a caption.
-	static Button Icon(string name, int row, GameObject parent = null)
-	{
-		Button button = MakeButton(name, row, parent);
-		button.Caption = null;
-		return button;
-	}
-
 	static GameObject WithButtons(GameObject menu, MonoBehaviour script, params string[] names)
 	{
 		foreach (string name in names)
 		{
-			Button button = Icon(name, Array.IndexOf(names, name) + 1, menu);
-			// As the editor saves a button: with its screen image.
-			button.gameObject.AddComponent<GUITexture>();
+			Button button = MakeButton(name, Array.IndexOf(names, name) + 1, menu);
 			script.GetType().GetField(name + "Button").SetValue(script, button);
 		}
 		((Menu)script).ThingsToDisable = new GameObject[0];
@@ -521,7 +509,7 @@ public class PlayTests : GameTest
 		GameObject menu = new GameObject("PauseMenu");
 		PauseMenu pause = menu.AddComponent<PauseMenu>();
 		WithButtons(menu, pause, "Help", "Done", "Restart", "Quit", "PowerUp");
-		pause.MenuButton = Icon("Menu", 0);
+		pause.MenuButton = MakeButton("Menu", 0);
 		pause.ThingsToDisable = new[] { pause.MenuButton.gameObject };
 		pause.InstructionsPrefab = HelpPages();
 		menu.AddComponent<DisableOnAwake>();
@@ -667,6 +655,7 @@ public class PlayTests : GameTest
 		Play();
 		Touch(OnBall());
 		Assert.Equal(HitState.Setup, _club.HitState);
+		Tutorial.MarkAsDone();
 	}
 
 	// ---- 26 Small scene parts ----
@@ -757,6 +746,7 @@ public class PlayTests : GameTest
 	public void SmallScreenPartsFitTurnSpawnAndFilterAsTheirNamesSay()
 	{
 		EngineHost.Reset(PrefsPath, 1280, 720);
+		string model = SystemInfo.deviceModel;
 		SystemInfo.deviceModel = "samsung GT-P5113";
 		GUITexture panel = null;
 		Camera cam43 = null, gui43 = null;
@@ -769,7 +759,6 @@ public class PlayTests : GameTest
 		{
 			Scene("Main", () => {
 				MakeInput();
-				Make<FontSelector>("FontSelector");
 				panel = Make<GUITexture>("Panel");
 				AspectMaintain aspect = panel.gameObject.AddComponent<AspectMaintain>();
 				aspect.AspectWidth = 4;
@@ -794,7 +783,7 @@ public class PlayTests : GameTest
 				rocket = engine.transform;
 				Make<PlayPrefab>("Player").animthing = Prefab("Anim");
 				ToggleGOs toggler = Make<ToggleGOs>("Toggler");
-				toggler.BtnToggle = toggle = Icon("Toggle", 0);
+				toggler.BtnToggle = toggle = MakeButton("Toggle", 0);
 				toggler.ToggledText = toggled = Make<GUIText>("Toggled");
 				toggler.ThingsToToggle = new[] { a = new GameObject("A"), new GameObject("B") };
 				kicked = Make<killSphere>("Kicked").gameObject.AddComponent<Rigidbody>();
@@ -854,7 +843,7 @@ public class PlayTests : GameTest
 		}
 		finally
 		{
-			SystemInfo.deviceModel = "PC";
+			SystemInfo.deviceModel = model;
 			GameStats.IsDemo = false;
 			LevelsInfo.Initialize();
 		}

@@ -321,6 +321,7 @@ public class MainMenuTests : GameTest
 		run.StopClock();
 		run.Write();
 		GameStats.SetPreviousBestMedal(3, ScoreMode.StrokesPar, (int)MedalLevel.Silver);
+		Restart();
 
 		StatsPage page = null;
 		Scene("Stats", () => {

@@ -18,12 +18,6 @@ public class CameraTrack : MonoBehaviour {
 		TheCameraTrack = this;
 	}
 
-	void OnDestroy() {
-		if (TheCameraTrack == this) {
-			TheCameraTrack = null;
-		}
-	}
-
 	public Vector3 GetCameraPositionOnTrack(Vector3 position) {
 		_segments.Clear();
 		PathUtil.GetSegmentInfos(position, Path, _segments);

@@ -15,12 +15,6 @@ public class CameraWaypoints : MonoBehaviour {
 		TheCameraWaypoints = this;
 	}
 
-	void OnDestroy() {
-		if (TheCameraWaypoints == this) {
-			TheCameraWaypoints = null;
-		}
-	}
-
 	public Vector3 GetStart() {
 		return BallStart.position;
 	}

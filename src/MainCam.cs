@@ -10,10 +10,4 @@ public class MainCam : MonoBehaviour {
 	void Awake() {
 		Camera = GetComponent<Camera>();
 	}
-
-	void OnDestroy() {
-		if (Camera == GetComponent<Camera>()) {
-			Camera = null;
-		}
-	}
 }

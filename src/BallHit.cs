@@ -542,7 +542,7 @@ public class BallHit : MonoBehaviour
         {
             Vector3 _ballScreen = _camera.WorldToScreenPoint(_ball.transform.position);
             float dy = args.Point.y - _ballScreen.y;
-            if(Tutorial.Transition(GameEvent.DoPan) && args.Point != _lastPanDrag)
+            if(args.Point != _lastPanDrag && Tutorial.Transition(GameEvent.DoPan))
             {
                 Vector2 panChange = args.Point - _lastPanDrag;
                 _lastPanDrag = args.Point;

@@ -107,7 +107,9 @@ public class DevPanel : MonoBehaviour {
 	}
 	
 	private void ResetAchievmentsPressed (Button button, bool clicked) {
-		
+		foreach (AchievementTypes achievementType in System.Enum.GetValues(typeof(AchievementTypes))) {
+			PlayerPrefs.DeleteKey("Achieved_" + achievementType.ToString());
+		}
 	}
 	
 	private void UnlockAchievementsPressed (Button button, bool clicked) {

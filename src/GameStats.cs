@@ -21,7 +21,7 @@
 using UnityEngine;
 using System;
 
-public class GameStats : MonoBehaviour
+public class GameStats : MonoBehaviour, IRewindable
 {
 	public static GameStats TheGameStats;
 
@@ -42,6 +42,8 @@ public class GameStats : MonoBehaviour
 	bool _clockStopped;
 	float _startTime;
 	float _stopTime;
+	int _rewindStrokes;
+	float _rewindPoints;
 
 	#region Session
 
@@ -380,6 +382,27 @@ public class GameStats : MonoBehaviour
 		AddToTotalP("UserTotalPickups", _pickups);
 		AddToTotalP("UserTotalEffectors", _effectors);
 		AddToTotalP("UserTotalDeaths", _deaths);
+	}
+
+	// A Mulligan takes back the shot's stroke and the points it won.
+	public void SetRewindMark()
+	{
+		_rewindStrokes = _strokes;
+		_rewindPoints = _points;
+	}
+
+	public void Rewind()
+	{
+		_strokes = _rewindStrokes;
+		_points = _rewindPoints;
+		if (StrokesChanged != null)
+		{
+			StrokesChanged(_strokes);
+		}
+		if (ScoreChanged != null)
+		{
+			ScoreChanged((int)_points);
+		}
 	}
 
 	void WriteLevel(FLB flb, int strokes, float time, int points)

@@ -119,6 +119,7 @@ public class LevelChooseMenu : Menu
 	void OnPluginsUseButtonClicked(Button button, bool on)
 	{
 		button.ButtonOn = false;
+		PluginsMainMenu.ReturnLevelS = Application.loadedLevel;
 		Application.LoadLevel("Plugins");
 		DoDone();
 	}

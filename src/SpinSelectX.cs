@@ -51,6 +51,6 @@ public class SpinSelectX : MonoBehaviour {
     void Update()
     {
         // Moving a fraction deltaTime*5 of the remaining gap each frame gives an ease-out.
-        me.rotation = Quaternion.Lerp(me.rotation, Quaternion.Euler(me.rotation.x, targetRotY, me.rotation.z), Time.deltaTime * 5);
+        me.rotation = Quaternion.Lerp(me.rotation, Quaternion.Euler(me.eulerAngles.x, targetRotY, me.eulerAngles.z), Time.deltaTime * 5);
     }
 }

@@ -441,6 +441,12 @@ public class ChooseTests : GameTest
 		EngineHost.Load("ChooseLevel");
 		Press(menu.CancelButton);
 		Assert.Equal("Main", Application.loadedLevelName);
+		// Plugins' Done comes back here, not to the level a pause menu last went from.
+		PluginsMainMenu.ReturnLevelS = 2;
+		EngineHost.Load("ChooseLevel");
+		Press(menu.PluginsUseButton);
+		Assert.Equal("Plugins", Application.loadedLevelName);
+		Assert.Equal(EngineHost.BuildList.IndexOf("ChooseLevel"), PluginsMainMenu.ReturnLevelS);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -400,6 +400,7 @@ public class PlayTests : GameTest
 		PluginLookup.SetPluginSlotP(PluginKind.Mulligan, 1);
 		PluginHud hud = null;
 		Play(() => {
+			MakePickup(2, 100);
 			hud = Make<PluginHud>("PluginHud");
 			hud.HelpText = Make<GUIText>("Help", hud.gameObject);
 			hud.Icons = new Button[3];
@@ -427,6 +428,10 @@ public class PlayTests : GameTest
 		// Its one mulligan is used up.
 		Assert.False(icons[1].ButtonEnabled);
 		Assert.Equal("", hud.HelpText.text);
+		// The shot taken back gives back its points too: the coin, back in place, counts once.
+		Shoot();
+		RollTo(3);
+		Assert.Equal(100, Score);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -611,7 +616,9 @@ public class PlayTests : GameTest
 		FirstRun();
 		Play(() => { MakePickup(6, 100); _hole.transform.parent.position = new Vector3(0, 0, 12); }, "Level1");
 		CameraBallFollow view = CameraBallFollow.TheCameraBallFollow;
-		// First the pan: a pinch is refused.
+		// First the pan: a touch on the ball is refused and is no pan, so a pinch is still refused.
+		Touch(OnBall());
+		Release();
 		Pinch();
 		Assert.Equal(1f, view.Zoom);
 		Touch(new Vector2(300, 600));
@@ -777,6 +784,7 @@ public class PlayTests : GameTest
 				wheel = Make<SpinSelect>("Wheel").transform;
 				wheel.GetComponent<SpinSelect>().totalItems = 4;
 				wheelX = Make<SpinSelectX>("WheelX").transform;
+				wheelX.eulerAngles = new Vector3(20, 0, 0);
 				rocketEng engine = Make<rocketEng>("Rocket");
 				engine.flames = Make<ParticleSystem>("Flames", engine.gameObject);
 				engine.scaleSpeed = 2;
@@ -830,6 +838,7 @@ public class PlayTests : GameTest
 			EngineHost.RunFor(2.5f);
 			Assert.Equal(90f, wheel.eulerAngles.y, 1);
 			Assert.Equal(90f, wheelX.eulerAngles.y, 0);
+			Assert.Equal(20f, wheelX.eulerAngles.x, 0);
 			Assert.Null(GameObject.Find("Anim(Clone)"));
 			Assert.True(thing == null);
 

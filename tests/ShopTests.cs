@@ -442,6 +442,9 @@ public class ShopTests : GameTest
 		Assert.True(LockSettings.IsLevelModeUnlocked(35, ScoreMode.TimeAttack));
 		Assert.True(GameStats.GetHasBotIdP(BotId.Tess));
 		Assert.Contains("Completed_Bonus_Levels", PlayGameServices.UnlockedAchievements);
+		Assert.NotEqual(0, PlayerPrefs.GetInt("Achieved_Completed_Bonus_Levels"));
+		Press(dev.ResetAchievments);
+		Assert.False(PlayerPrefs.HasKey("Achieved_Completed_Bonus_Levels"));
 		Press(dev.ResetScore);
 		Press(dev.ResetCoins);
 		Press(dev.ResetLevels);

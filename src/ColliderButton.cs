@@ -84,6 +84,7 @@ public class ColliderButton : MonoBehaviour {
 
 		Ray ray = ViewCamera.ScreenPointToRay(args.Point);
 		RaycastHit[] hits = Physics.RaycastAll(ray, 1000.0f);
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		foreach (RaycastHit hit in hits) {
 			if (hit.collider != GetComponent<Collider>()) 
 				return;

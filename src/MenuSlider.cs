@@ -167,8 +167,8 @@ public class MenuSlider : MonoBehaviour
 
    public void SetStart(Vector3 startDelta)
    {
-      transform.position += startDelta;
-      _initialPosition = transform.position;
+      transform.localPosition += startDelta;
+      _initialPosition = transform.localPosition;
       if (OtherThingToSlide != null)
       {
          OtherThingToSlide.transform.position += startDelta*OtherSlideMultiplier;

@@ -205,8 +205,12 @@ public class MainMenuTests : GameTest
 			_settings.ButtonPlugins = MakeButton("Plugins", 2, s);
 			_settings.SoundSlider = MakeSlider("Sound", 0.4f);
 			_settings.MusicSlider = MakeSlider("Music", 0.3f);
-			_settings.FrameSlider = Make<FrameSlider>("Frame");
+			// The frame lies on a raised panel and rises from a unit below into its place.
+			GameObject panel = new GameObject("Panel");
+			panel.transform.position = new Vector3(0f, 0.2f, 0f);
+			_settings.FrameSlider = Make<FrameSlider>("Frame", panel);
 			_settings.FrameSlider.Slider = _settings.FrameSlider.gameObject.AddComponent<MenuSlider>();
+			_settings.FrameSlider.Slider.LerpMode = MenuSlider.LerpType.MaxAtEnd;
 		});
 		Scene("Main", () => {
 			_music = Make<AudioSource>("Music");
@@ -239,7 +243,8 @@ public class MainMenuTests : GameTest
 		SoundSettings.MutedP = false;
 		BuildSettings();
 		EngineHost.Load("Settings");
-		EngineHost.Frame();
+		EngineHost.RunFor(1f);
+		Assert.Equal(0f, _settings.FrameSlider.transform.position.y, 3);
 		Drag(_settings.SoundSlider.Thumb, Screen.width * 0.5f);
 		Drag(_settings.MusicSlider.Thumb, Screen.width * 0.4f);
 		Assert.Equal(0.5f, SoundSettings.SoundsLoudness, 3);

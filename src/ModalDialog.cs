@@ -42,7 +42,7 @@ public class ModalDialog : GuiComponent {
     
     
     IEnumerator DoDone(DialogResult dr) {
-        if (SlideTime > 0) {
+        if (DoSlide && SlideTime > 0) {
             yield return StartCoroutine(Slide(_homePos, _slidePos, SlideTime));
         }
         GameObjectExtensions.ExtSetActiveRecursively(gameObject, false);

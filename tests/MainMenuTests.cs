@@ -186,6 +186,16 @@ public class MainMenuTests : GameTest
 			EngineHost.RunFor(1f);
 			Assert.Equal(scene, Application.loadedLevelName);
 		}
+
+		// A dialog set not to slide opens again in its place after a Cancel.
+		LoadMain();
+		_dialog.DoSlide = false;
+		OpenOptions();
+		Press(_options.BtnNewGame);
+		Press(_dialog.ButtonCancel);
+		EngineHost.RunFor(0.5f);
+		Press(_options.BtnNewGame);
+		Assert.Equal(Vector3.zero, _dialog.transform.localPosition);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -85,6 +85,9 @@ public class GuiComponent : MonoBehaviour , IGuiComponent {
         if (_transforms.TryGetValue(gameObject.layer, out xormer)) {
             r = xormer.MapAtoB(r);
         }
+        if (PixelTransform != null) {
+            r = PixelTransform.MapAtoB(r);
+        }
         try {
             Texture2D tex = GetComponent<GUITexture>().texture as Texture2D;
             Rect texR = new Rect(0,0,tex.width,tex.height);

@@ -144,8 +144,7 @@ class GuiUtil
 
         // Placing the text one unit above the parent's z puts it after the parent in depth order,
         // so it is drawn over the parent's texture.
-        float z = gameObject.transform.localPosition.z;
-        goText.transform.localPosition = new Vector3(0.0f, 0.0f, z + 1.0f);
+        goText.transform.localPosition = new Vector3(0.0f, 0.0f, 1.0f);
 
         return goText;
     }

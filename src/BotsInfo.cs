@@ -58,10 +58,11 @@ public class BotsInfo{
 				continue;
 			int id;
 			// An integer line selects the bot for the lines after it; any other line, including a
-			// blank one, is appended to that bot's messages.
+			// blank one, is appended to that bot's messages. Lines before the first id, or after an
+			// id not in the table, are skipped.
 			if (int.TryParse(lineTrimmed, out id) == true) {
-				currentBot = GetInfo(id);
-			} else {
+				Bots.TryGetValue(id, out currentBot);
+			} else if (currentBot != null) {
 				currentBot.UnlockMessage.Add(lineTrimmed);
 			}
 		}

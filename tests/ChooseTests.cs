@@ -1,6 +1,10 @@
 // The bot on the main screen, choosing a bot, a stage and a level (tiles and carousel), loading
-// and comics (jobs 7-12), then the rules they rest on: locks and unlocks, level order.
+// and comics (jobs 7-12), then the rules they rest on: locks and unlocks, level order, the bot table.
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
@@ -588,5 +592,28 @@ public class ChooseTests : GameTest
 		}
 		Assert.Equal(5, LevelsInfo.MaxPlayStage);
 		Assert.True(LockSettings.IsStageUnlocked(3));
+	}
+
+	[Fact]
+	public void TheBotTableKeepsUnlockLinesOnlyUnderTheIdOfABotItHolds()
+	{
+		// The files BotsInfo reads at its first use, in a fresh load of the game: a blank and a
+		// stray line before the first id, and the id of a bot whose line failed to parse.
+		string dir = Directory.CreateTempSubdirectory().FullName, resources = EngineHost.ResourcesPath;
+		File.WriteAllText(Path.Combine(dir, "Bots.txt"), "1,Orbit,2,Steady\n5,Zed");
+		File.WriteAllText(Path.Combine(dir, "BotBio_1.txt"), "Bio");
+		File.WriteAllText(Path.Combine(dir, "BotUnlockMessages.txt"), "\nStray\n5\nZed is locked.\n1\nOrbit is locked.");
+		EngineHost.ResourcesPath = dir;
+		try
+		{
+			Type bots = new AssemblyLoadContext(null, true).LoadFromAssemblyPath(typeof(BotsInfo).Assembly.Location).GetType("BotsInfo");
+			dynamic orbit = bots.GetMethod("GetInfo").Invoke(null, new object[] { 1 });
+			Assert.Equal(new[] { "Orbit is locked." }, (List<string>)orbit.UnlockMessage);
+		}
+		finally
+		{
+			EngineHost.ResourcesPath = resources;
+			Directory.Delete(dir, true);
+		}
 	}
 }

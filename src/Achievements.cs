@@ -5,7 +5,7 @@
  * begins sign-in unless a failed sign-in was saved earlier. The Record and Check methods compare a
  * counter with fixed thresholds and call RecordAchievement for each one reached. RecordAchievement
  * keeps per-type progress in PlayerPrefs, so a type stops being sent once an unlock call returns
- * without throwing. Other code reaches the instance through TheAchievements.
+ * without throwing while signed in. Other code reaches the instance through TheAchievements.
  */
 using System;
 using UnityEngine;
@@ -184,9 +184,13 @@ public class Achievements : MonoBehaviour
 			{
 				Debug.Log("HURRAH! Recording achievement " + achievementType);
 				PlayGameServices.unlockAchievement(achievement.AndroidID, true);			
-				// RECORDED is saved only after unlockAchievement returns. If the call throws, the
-				// value stays 1 and the next call tries again.
-				PlayerPrefs.SetInt("Achieved_" + achievementType.ToString(),storedIDbits | RECORDED);
+				// RECORDED is saved only after unlockAchievement returns while signed in, as the
+				// service drops an unlock otherwise. If not, or if the call throws, the value stays 1
+				// and the next call tries again.
+				if (PlayGameServices.isSignedIn())
+				{
+					PlayerPrefs.SetInt("Achieved_" + achievementType.ToString(),storedIDbits | RECORDED);
+				}
 			}
 			catch (Exception e)
 			{

@@ -416,6 +416,10 @@ public class ShopTests : GameTest
 		EngineHost.Load("Main");
 		EngineHost.Frame();
 		Assert.False(PlayGameServices.isSignedIn());
+		// What is reached signed out is sent once the player signs in.
+		Assert.Empty(Sent(() => Achievements.TheAchievements.RecordPoints(90000)));
+		PlayGameServices.authenticate();
+		Assert.Equal(new[] { "Points_80k" }, Sent(() => Achievements.TheAchievements.RecordPoints(90000)));
 		Assert.Empty(EngineHost.Errors);
 	}
 

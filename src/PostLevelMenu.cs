@@ -33,6 +33,7 @@ public class PostLevelMenu : MonoBehaviour
 	void OnNextClicked(Button button, bool on)
 	{
 		Debug.Log(">>>>>> Called NEXT");
+		DoDone();
 
 		// If there is a next level, go there.
 		// Else, go to the end-of-game screen.

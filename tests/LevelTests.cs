@@ -360,6 +360,9 @@ public class LevelTests : GameTest, IDisposable
 		Assert.True(LockSettings.IsLevelModeUnlocked(Id, ScoreMode.TimeAttack));
 		Assert.True(LockSettings.IsLevelModeUnlocked(Id + 1, ScoreMode.StrokesPar));
 		Assert.Equal(Id + 1, GameStats.CampaignLevelIdP);
+		// A second press while the menu slides out changes nothing, with the level after open too.
+		LockSettings.SetLevelModeUnlockedP(Id + 2, ScoreMode.StrokesPar);
+		Press(post.Menu.NextButton);
 		Press(post.Menu.NextButton);
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(Id + 1, GameStats.CurrentLevelIdP);

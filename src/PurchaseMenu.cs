@@ -82,6 +82,7 @@ class PurchaseMenu : Menu
 		}
 		else
 		{
+			_btnTork.ButtonClickedEvent -= OnTorkButton;
 			_btnTork.ButtonClickedEvent += OnTorkButton;
 		}
 	}

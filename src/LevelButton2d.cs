@@ -423,6 +423,8 @@ public class LevelButton2d : MonoBehaviour
             // Waits one frame between steps, so the move spreads over the given seconds.
             yield return null;
         } while (Time.time < timeEnd);
+        // The last step in the loop can fall short of the end, so the list is set there.
+        transform.parent.position = new Vector3(endPos, transform.parent.position.y, transform.parent.position.z);
 
         yield return null;
     }

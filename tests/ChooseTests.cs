@@ -346,13 +346,15 @@ public class ChooseTests : GameTest
 		Assert.Equal(new[] { true, false, false },
 			new[] { two.BtnStrokesPar, two.BtnStrokesAttack, two.BtnTimeAttack }.Select(b => b.ButtonEnabled));
 
-		// A locked tile doesn't open; a tap below the first one's picture slides it to the middle and open.
+		// A locked tile doesn't open; a tap below the first one's picture slides it to the middle, in
+		// the slide's time at eight frames a second too, and open.
 		Press(three.TapToSlideDown);
 		EngineHost.RunFor(1f);
 		Assert.Equal(0f, three.Slider.CurrentT);
 		Press(one.TapToSlideDown);
-		EngineHost.RunFor(1.5f);
+		EngineHost.RunFor(0.8f, 0.125f);
 		Assert.Equal(0.5f, one.transform.position.x, 3);
+		EngineHost.RunFor(0.7f);
 		Assert.Equal(0f, two.Slider.CurrentT);
 		Assert.True(one.BtnTimeAttack.ButtonEnabled);
 		Press(one.BtnTimeAttack);

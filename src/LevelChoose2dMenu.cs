@@ -279,6 +279,12 @@ public class LevelChoose2dMenu : Menu {
 
   }
 
+  private void OnDisable() {
+
+    DoDone();
+
+  }
+
   private IEnumerator LoadLevelSoon(float seconds) {
 
     this.FrameSlider.DoEndSlide(seconds);

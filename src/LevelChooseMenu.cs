@@ -145,11 +145,12 @@ public class LevelChooseMenu : Menu
 	
 	void OnDisable()
 	{
+		DoDone();
 		List<LevelButton3d> buttons = GoFamily.GetComponentsInFamily<LevelButton3d>(gameObject);
 		foreach (LevelButton3d btn3d in buttons) {
 			ColliderButton btn = btn3d.ColliderButton;
 			if (btn != null && btn.enabled) {
-				btn.HitEvent += OnColliderButton;
+				btn.HitEvent -= OnColliderButton;
 			}
 		}
 	}

@@ -25,7 +25,7 @@ public class PluginMoon : MonoBehaviour
 		if (this._btn != null) {
 			
 			string number = string.Empty;
-			if (_spec.MaxLevel > 1) {
+			if (_spec != null && _spec.MaxLevel > 1) {
 				number = " " + PluginLevel;
 			}
 			

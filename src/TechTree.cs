@@ -41,6 +41,7 @@ public class TechTree : MonoBehaviour
         {
             Destroy(branch);
         }
+        _branches.Clear();
 
         List<PluginInfo> infos = PluginLookup.ThePluginLookup.GetInfos(pluginClass);
         float startX = TreeBranchTemplate.transform.localPosition.x;

@@ -414,7 +414,7 @@ public class WinScreen : MonoBehaviour
 		
 		
 		
-		if(_medal <= MedalLevel.Bronze)
+		if(FinishedLevelS && _medal <= MedalLevel.Bronze)
 		{
 			int failcount = GameStats.GetFailCount(_levelCompleted);
 			failcount += 1;

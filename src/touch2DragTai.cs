@@ -55,7 +55,7 @@ public class touch2DragTai : MonoBehaviour {
 	}
 	
 	/**********************************************************************************************************/
-	void FixedUpdate()
+	void Update()
 	{
 		if(Input.touchCount > 0)
 		{

@@ -102,7 +102,7 @@ public class BallHit : MonoBehaviour
         Debug.Log("Removing unviable position " + position);
         for(int u = _viablePositions.Count - 1; u >= 0; --u)
         {
-            if(_viablePositions[u].Same(position))
+            if(_viablePositions.Count > 1 && _viablePositions[u].Same(position))
             {
                 _viablePositions.RemoveAt(u);
             }

@@ -359,6 +359,9 @@ public class PlayTests : GameTest
 			zone = Box("Zone", new Vector3(0, 1, 27), new Vector3(6, 4, 66), true).AddComponent<PlayZone>();
 			zone.ShowOnDeath = Prefab("Boom");
 		});
+		// Burst on its start, the one place it may be put back, the ball is put back there.
+		_ball.Explode();
+		Assert.Equal(Z(0), _ball.transform.position);
 		Shoot(155, 150);
 		EngineHost.RunFor(1f);
 		Assert.Equal(Z(0), _ball.transform.position);

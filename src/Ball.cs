@@ -342,7 +342,7 @@ public class Ball : MonoBehaviour, IRewindable
 				{
 					damp = talong;
 				}
-				GetComponent<Rigidbody>().angularVelocity -= GetComponent<Rigidbody>().angularVelocity * damp;
+				GetComponent<Rigidbody>().angularVelocity -= GetComponent<Rigidbody>().angularVelocity.normalized * damp;
 			}
 		}
 

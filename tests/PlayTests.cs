@@ -309,6 +309,17 @@ public class PlayTests : GameTest
 		Assert.True(Math.Abs(Body.velocity.x) > 1, "flipped: " + Body.velocity);
 	}
 
+	[Fact]
+	public void OnTheFloorTheBallsDecelerationDampsItsSpinToAStop()
+	{
+		Play(() => _ball.Deceleration = 100);
+		Shoot();
+		// A spin as a bounce gives it; 100 a second takes 2 off it each 0.02 s step.
+		Body.angularVelocity = new Vector3(5, 0, 0);
+		EngineHost.Frames(3);
+		Assert.Equal(Vector3.zero, Body.angularVelocity);
+	}
+
 	// Damage costs points (Shields take off their share); the points first come from a pickup.
 	int PointsLostToHazards(int shields)
 	{

@@ -18,7 +18,7 @@ class DragBody: MonoBehaviour {
 			Debug.LogError("DragBody needs a Collider");
 		}
 		if (transform.parent != null) {
-			_lastFixedPos = transform.parent.position;
+			_lastFixedPos = transform.position;
 		} else {
 			_lastFixedPos = transform.position;
 		}

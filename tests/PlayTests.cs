@@ -262,7 +262,11 @@ public class PlayTests : GameTest
 		Play(() => {
 			room = Go("Room", Z(20)).transform;
 			Trigger<flipRoom>(Z(4)).theRoom = room;
-			Box("DragPad", Z(8), new Vector3(4, 1, 2)).AddComponent<DragBody>();
+			// A pad with a body of its own, on a frame whose pivot lies off the pad.
+			GameObject pad = Box("DragPad", Z(8), new Vector3(4, 1, 2));
+			pad.transform.parent = Go("PadFrame", Vector3.zero).transform;
+			pad.AddComponent<Rigidbody>().useGravity = false;
+			pad.AddComponent<DragBody>();
 		});
 		Shoot();
 		RollTo(6);

@@ -295,7 +295,7 @@ public class CameraBallFollow : MonoBehaviour
             float workingLateralDistance = toPosHorizontal.x * workingFactor;
             float workingVerticalDistance = toPosHorizontal.z * workingFactor;
             toPos = new Vector3(workingLateralDistance, adjustedHeight, workingVerticalDistance);
-            if(tryAdjust <= 1)
+            if(tryAdjust * Mathf.Rad2Deg <= 1)
             {
                 break;
             }

@@ -448,6 +448,25 @@ public class LevelTests : GameTest, IDisposable
 		NoErrors();
 	}
 
+	[Fact]
+	public void TheCameraRisesOverAWallBetweenItAndTheBall()
+	{
+		Level level = BuildLevel(new Parts());
+		EngineHost.Load("Level" + Id);
+		// A wall 2 high, 1.5 behind the ball, across its line to the camera's place 7 behind and 3 above.
+		GameObject wall = new GameObject("Wall");
+		wall.transform.position = new Vector3(0, 0.5f, -1.5f);
+		wall.transform.localScale = new Vector3(6, 3, 0.2f);
+		wall.AddComponent<Collider>();
+		wall.AddComponent<MeshRenderer>();
+		EngineHost.RunFor(2f);
+		Vector3 camera = level.Camera.transform.position;
+		// At its distance still, as low as it sees the ball over the wall.
+		Assert.InRange(camera.magnitude, 7.6f, 7.65f);
+		Assert.InRange(camera.y, 6f, 6.5f);
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData(WinStyle.Explosion)]
 	[InlineData(WinStyle.Tess)]

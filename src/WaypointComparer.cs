@@ -13,6 +13,6 @@ internal class WaypointComparer : IComparer<IWaypoint>
 
 	public int Compare(IWaypoint x, IWaypoint y)
 	{
-		return (int)Mathf.Sign(x.Time - y.Time);
+		return x.Time.CompareTo(y.Time);
 	}
 }

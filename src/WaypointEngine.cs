@@ -22,7 +22,7 @@ internal class WaypointEngine
         float beginTime = _waypoints.GetTime(0);
         float endTime = _waypoints.GetTime(_waypoints.Count - 1);
         float timeSpan = endTime - beginTime;
-        int newCount = (int) Mathf.Round(timeSpan); // One point per second
+        int newCount = (int) Mathf.Max(1, Mathf.Round(timeSpan)); // One point per second
         float increment = timeSpan / newCount;
 
         int a, b; // Matched in list

@@ -448,6 +448,18 @@ public class LevelTests : GameTest, IDisposable
 		NoErrors();
 	}
 
+	// The flight's path: waypoints at one time sort as equals; one under half a second resamples.
+	[Fact]
+	public void WaypointsAtOneTimeCompareEqualAndAShortPathResamplesToItsEnds()
+	{
+		Waypoint2 from = new Waypoint2(0, Vector3.zero, Quaternion.identity, false);
+		Waypoint2 to = new Waypoint2(0.4f, new Vector3(0, 0, 4), Quaternion.identity, false);
+		Assert.Equal(0, new WaypointComparer().Compare(to, new Waypoint2(to)));
+		GameObject moved = new GameObject("Moved");
+		new WaypointEngine(new WaypointList { from, to }, moved, FollowMode.Linear, 1, false, true).ApplyTime(0.2f);
+		Assert.Equal(new Vector3(0, 0, 2), moved.transform.position);
+	}
+
 	[Fact]
 	public void TheCameraRisesOverAWallBetweenItAndTheBall()
 	{

@@ -7,6 +7,7 @@ public class CameraBallFollow : MonoBehaviour
     Ball _ball;
 
     Vector3 _returnFrom;
+    Vector3 _returnLookAt;
     CameraFollowMode _followMode;
 
     float _proportion;
@@ -90,6 +91,7 @@ public class CameraBallFollow : MonoBehaviour
     {
         _followMode = CameraFollowMode.Returning;
         _returnFrom = this.transform.position;
+        _returnLookAt = _returnFrom + this.transform.rotation * Vector3.forward * Vector3.Distance(_returnFrom, Target.position);
     }
 
     public void StopFollowing()
@@ -187,7 +189,10 @@ public class CameraBallFollow : MonoBehaviour
         {
             float distFrom = Vector3.Distance(_returnFrom, this.transform.position);
             float distTo = Vector3.Distance(position, this.transform.position);
-            aproachedLookAt = (lookAt * distFrom + _returnFrom * distTo) / (distFrom + distTo);
+            if(distFrom + distTo > 0) //a camera at its place already has nothing to blend
+            {
+                aproachedLookAt = (lookAt * distFrom + _returnLookAt * distTo) / (distFrom + distTo);
+            }
 
             if(Vector3.Distance(position, this.transform.position) < .02) //Delete return mode when camera reaches destination
             {

@@ -374,9 +374,14 @@ public class PlayTests : GameTest
 			zone = Box("Zone", new Vector3(0, 1, 27), new Vector3(6, 4, 66), true).AddComponent<PlayZone>();
 			zone.ShowOnDeath = Prefab("Boom");
 		});
-		// Burst on its start, the one place it may be put back, the ball is put back there.
+		// Burst on its start, the one place it may be put back, the ball is put back there; the
+		// camera, at its place already, keeps facing it.
+		EngineHost.RunFor(2f);
+		Quaternion facing = MainCam.Camera.transform.rotation;
 		_ball.Explode();
+		EngineHost.Frame();
 		Assert.Equal(Z(0), _ball.transform.position);
+		Assert.InRange(Quaternion.Angle(facing, MainCam.Camera.transform.rotation), 0f, 0.1f);
 		Shoot(155, 150);
 		EngineHost.RunFor(1f);
 		Assert.Equal(Z(0), _ball.transform.position);

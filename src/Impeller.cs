@@ -122,7 +122,7 @@ public class Impeller : EffectorBase
         float DeltaSpeed;
         if (AlwaysSameAccel)
         {
-            DeltaSpeed = Time.fixedDeltaTime * Mathf.Abs(AccelerationPerSecond);
+            DeltaSpeed = Time.fixedDeltaTime * AccelerationPerSecond;
         }
         else
         {

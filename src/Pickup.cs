@@ -21,8 +21,11 @@ public class Pickup : MonoBehaviour, IRewindable
     {
 		spinSpeed = (int)(spinSpeed * Random.Range(0.9f, 1.1f));
 		SpinSpeedZ = (int)(SpinSpeedZ * Random.Range(0.9f, 1.1f));
-		spinThingy.transform.Rotate(Vector3.up * Random.Range(0,60) * spinSpeed, Space.World);
-		spinThingy.transform.Rotate(Vector3.forward * Random.Range(0,60) * SpinSpeedZ);
+		if(spinThingy != null)
+		{
+			spinThingy.transform.Rotate(Vector3.up * Random.Range(0,60) * spinSpeed, Space.World);
+			spinThingy.transform.Rotate(Vector3.forward * Random.Range(0,60) * SpinSpeedZ);
+		}
     }
 
     void Update()

@@ -10,7 +10,7 @@ public class PlayPrefab : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetKeyDown(KeyCode.Space) || Input.touchCount == 1) {
+		if (Input.GetKeyDown(KeyCode.Space) || (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Began)) {
 			Destroy(Instantiate(animthing), 3);
 		}
 	}

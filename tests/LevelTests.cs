@@ -451,6 +451,37 @@ public class LevelTests : GameTest, IDisposable
 		NoErrors();
 	}
 
+	// The flight's path: waypoints at one time sort as equals; one under half a second resamples.
+	[Fact]
+	public void WaypointsAtOneTimeCompareEqualAndAShortPathResamplesToItsEnds()
+	{
+		Waypoint2 from = new Waypoint2(0, Vector3.zero, Quaternion.identity, false);
+		Waypoint2 to = new Waypoint2(0.4f, new Vector3(0, 0, 4), Quaternion.identity, false);
+		Assert.Equal(0, new WaypointComparer().Compare(to, new Waypoint2(to)));
+		GameObject moved = new GameObject("Moved");
+		new WaypointEngine(new WaypointList { from, to }, moved, FollowMode.Linear, 1, false, true).ApplyTime(0.2f);
+		Assert.Equal(new Vector3(0, 0, 2), moved.transform.position);
+	}
+
+	[Fact]
+	public void TheCameraRisesOverAWallBetweenItAndTheBall()
+	{
+		Level level = BuildLevel(new Parts());
+		EngineHost.Load("Level" + Id);
+		// A wall 2 high, 1.5 behind the ball, across its line to the camera's place 7 behind and 3 above.
+		GameObject wall = new GameObject("Wall");
+		wall.transform.position = new Vector3(0, 0.5f, -1.5f);
+		wall.transform.localScale = new Vector3(6, 3, 0.2f);
+		wall.AddComponent<Collider>();
+		wall.AddComponent<MeshRenderer>();
+		EngineHost.RunFor(2f);
+		Vector3 camera = level.Camera.transform.position;
+		// At its distance still, as low as it sees the ball over the wall.
+		Assert.InRange(camera.magnitude, 7.6f, 7.65f);
+		Assert.InRange(camera.y, 6f, 6.5f);
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData(WinStyle.Explosion)]
 	[InlineData(WinStyle.Tess)]

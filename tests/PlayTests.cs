@@ -262,7 +262,11 @@ public class PlayTests : GameTest
 		Play(() => {
 			room = Go("Room", Z(20)).transform;
 			Trigger<flipRoom>(Z(4)).theRoom = room;
-			Box("DragPad", Z(8), new Vector3(4, 1, 2)).AddComponent<DragBody>();
+			// A pad with a body of its own, on a frame whose pivot lies off the pad.
+			GameObject pad = Box("DragPad", Z(8), new Vector3(4, 1, 2));
+			pad.transform.parent = Go("PadFrame", Vector3.zero).transform;
+			pad.AddComponent<Rigidbody>().useGravity = false;
+			pad.AddComponent<DragBody>();
 		});
 		Shoot();
 		RollTo(6);
@@ -307,6 +311,17 @@ public class PlayTests : GameTest
 		RollTo(4.5f);
 		Assert.Empty(EngineHost.Errors);
 		Assert.True(Math.Abs(Body.velocity.x) > 1, "flipped: " + Body.velocity);
+	}
+
+	[Fact]
+	public void OnTheFloorTheBallsDecelerationDampsItsSpinToAStop()
+	{
+		Play(() => _ball.Deceleration = 100);
+		Shoot();
+		// A spin as a bounce gives it; 100 a second takes 2 off it each 0.02 s step.
+		Body.angularVelocity = new Vector3(5, 0, 0);
+		EngineHost.Frames(3);
+		Assert.Equal(Vector3.zero, Body.angularVelocity);
 	}
 
 	// Damage costs points (Shields take off their share); the points first come from a pickup.
@@ -359,6 +374,14 @@ public class PlayTests : GameTest
 			zone = Box("Zone", new Vector3(0, 1, 27), new Vector3(6, 4, 66), true).AddComponent<PlayZone>();
 			zone.ShowOnDeath = Prefab("Boom");
 		});
+		// Burst on its start, the one place it may be put back, the ball is put back there; the
+		// camera, at its place already, keeps facing it.
+		EngineHost.RunFor(2f);
+		Quaternion facing = MainCam.Camera.transform.rotation;
+		_ball.Explode();
+		EngineHost.Frame();
+		Assert.Equal(Z(0), _ball.transform.position);
+		Assert.InRange(Quaternion.Angle(facing, MainCam.Camera.transform.rotation), 0f, 0.1f);
 		Shoot(155, 150);
 		EngineHost.RunFor(1f);
 		Assert.Equal(Z(0), _ball.transform.position);

@@ -159,9 +159,9 @@ public class Ball : MonoBehaviour, IRewindable
 		MeshRenderer r = GoFamily.GetComponentInFamily<MeshRenderer>( l.gameObject );	
 		Texture2D maptex = null;
 		
-		int ballColor = GameStats.CurrentBotIdP;
+		int botId = GameStats.CurrentBotIdP;
 		
-		int trailIndex = ballColor - 1;
+		int trailIndex = botId - 1;
 		if( trailIndex < Trails.Length )
 		{
 			maptex = Trails[trailIndex];
@@ -268,10 +268,10 @@ public class Ball : MonoBehaviour, IRewindable
 		}
 		
 		Vector3 positionDelta = GetComponent<Rigidbody>().position - _lastFixedPos;
-		float distance = positionDelta.sqrMagnitude;
-		if( distance > sqrMinimumExtent )
+		float sqrDistance = positionDelta.sqrMagnitude;
+		if( sqrDistance > sqrMinimumExtent )
 		{
-			float safeSeek = Mathf.Sqrt( distance );
+			float safeSeek = Mathf.Sqrt( sqrDistance );
 			
 			List< RaycastHit > hits = Geometry.GetRaycastHits( _lastFixedPos, positionDelta, safeSeek, _layerMask, true );
 			if( hits.Count > 0 )
@@ -333,14 +333,14 @@ public class Ball : MonoBehaviour, IRewindable
 				AddVelocity( -GetComponent<Rigidbody>().velocity.normalized * damp );
 			}
 
-			float talong = GetComponent<Rigidbody>().angularVelocity.magnitude;
-			if( talong > 0f )
+			float angularSpeed = GetComponent<Rigidbody>().angularVelocity.magnitude;
+			if( angularSpeed > 0f )
 			{
 				float damp = Deceleration * Time.fixedDeltaTime;
 
-				if( damp > talong ) 
+				if( damp > angularSpeed ) 
 				{
-					damp = talong;
+					damp = angularSpeed;
 				}
 				GetComponent<Rigidbody>().angularVelocity -= GetComponent<Rigidbody>().angularVelocity.normalized * damp;
 			}

@@ -19,10 +19,7 @@ public class Flipper : EffectorBase
 
     private void FixedUpdate()
     {
-        var quaternion = ArmToRotate.transform.localRotation;
-
-        var euler = quaternion.eulerAngles;
-        var rot = euler.y;
+        var rot = ArmToRotate.transform.localRotation.eulerAngles.y;
         if (rot > 180)
         {
             rot -= 360;

@@ -24,9 +24,9 @@ public class FlipperArm : MonoBehaviour
                 GetComponent<AudioSource>().Play();
             }
 
-            var magT = (ball.transform.position - transform.position).magnitude;
+            var distance = (ball.transform.position - transform.position).magnitude;
 
-            float force = (magT/_size)* ForceMagnitude ;
+            float force = (distance/_size)* ForceMagnitude ;
 
             Debug.Log("Flipper hitting ball with force " + force);
 

@@ -561,9 +561,9 @@ public class BallHit : MonoBehaviour
             float centerScreen = Screen.width / 2;
             float midheightScreen = Screen.height / 2;
             bool trueCenter = GetBallPlaneHit(new Vector2(centerScreen, midheightScreen), out onBall);
-            bool lastPosition = GetBallPlaneHit(new Vector2(centerScreen, localMousePos.y), out onMouse);
+            bool onMouseHit = GetBallPlaneHit(new Vector2(centerScreen, localMousePos.y), out onMouse);
 
-            if(trueCenter && lastPosition)//might not work with high horizontal cameras
+            if(trueCenter && onMouseHit)//might not work with high horizontal cameras
             {
                 //calculate and display hit size
                 Vector3 ballScreen = _camera.WorldToScreenPoint(BallPos);

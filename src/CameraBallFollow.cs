@@ -64,8 +64,7 @@ public class CameraBallFollow : MonoBehaviour
     {
         get
         {
-            float hplot = height * Mathf.Pow(_zoom, 1.2f);
-            return hplot;
+            return height * Mathf.Pow(_zoom, 1.2f);
         }
     }
 

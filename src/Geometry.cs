@@ -85,8 +85,7 @@ class Geometry
 				}
 
 				public static float GetT(Vector2 va, Vector2 vb) {
-								float t = Vector2.Dot(va, vb) / Vector2.Dot(vb, vb);
-								return t;
+								return Vector2.Dot(va, vb) / Vector2.Dot(vb, vb);
 				}
 				public static Vector2 GetVectorToSegment(Vector2 va, Vector2 vLine)
 				{
@@ -106,8 +105,7 @@ class Geometry
 								return va - sub;
 				}
 				public static float GetT(Vector3 va, Vector3 vb) {
-								float t = Vector3.Dot(va, vb) / Vector3.Dot(vb, vb);
-								return t;
+								return Vector3.Dot(va, vb) / Vector3.Dot(vb, vb);
 				}
 				public static Vector3 GetVectorToSegment(Vector3 va, Vector3 vLine) {
 								float t = GetT(va, vLine);
@@ -153,8 +151,7 @@ class Geometry
 				}
 
 				public static float GetLerpHalfwayCos(float t) {
-								float r = (Mathf.Cos((t - .5f) * 2 * Mathf.PI) + 1) / 2;
-								return r;
+								return (Mathf.Cos((t - .5f) * 2 * Mathf.PI) + 1) / 2;
 				}
 
 				public static float GetLerpCos(float begin, float end, float now) {
@@ -204,8 +201,7 @@ class Geometry
 								float finalHeight = r.height * reScaleHeight;
 								float finalMinX = newCenter.x - finalWidth / 2;
 								float finalMinY = newCenter.y - finalHeight / 2;
-								Rect result = new Rect(finalMinX, finalMinY, finalWidth, finalHeight);
-								return result;
+								return new Rect(finalMinX, finalMinY, finalWidth, finalHeight);
 				}
 
 				public static void GetCenter(Rect r, out float cx, out float cy) {

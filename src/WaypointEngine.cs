@@ -232,7 +232,6 @@ internal class WaypointEngine
             pos2 = _waypoints.GetLinearSpline(a, b, after);
         }
 
-        Vector3 facing = (pos2 - pos1)/(after - before);
-        return facing;
+        return (pos2 - pos1)/(after - before);
     }
 }

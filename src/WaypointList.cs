@@ -128,8 +128,7 @@ public class WaypointList : List<IWaypoint>, IWaypointList
 		}
 		float cube = t*t*t;
 		float square = t*t;
-		Vector3 point = v1*cube + v2*square + v3*t + v4;
-		return point;
+		return v1*cube + v2*square + v3*t + v4;
 	}
 
 }

@@ -16,8 +16,8 @@ public class AspectMaintainCam : MonoBehaviour
 
     private void Start()
     {
-        float width = (float)Screen.width;
-        float height = (float)Screen.height;
+        float width = Screen.width;
+        float height = Screen.height;
         float cameraRatio = width / height;
         float gameRatio = DesignWidth / DesignHeight;
 

@@ -101,8 +101,8 @@ public class Turret : EffectorBase {
 								Quaternion qLocal = Quaternion.Inverse(Gun.transform.parent.rotation) * qFrom;
 								Quaternion qBack = Quaternion.RotateTowards(qCurr, qLocal, RotationPerSecond * Time.fixedDeltaTime);
 								if (TraverseLimited) {
-												Vector3 down = Geometry.FromToEulers(qBack, _qMid);
-												float angleFromMid = down.magnitude;
+												Vector3 eulersFromMid = Geometry.FromToEulers(qBack, _qMid);
+												float angleFromMid = eulersFromMid.magnitude;
 												if (angleFromMid * 2 < _totalSweepAngle) {
 																Gun.transform.localRotation = qBack;
 												}

@@ -27,9 +27,9 @@ public class ToggleGOs : MonoBehaviour {
 	private void OnToggle(Button btn, bool on) {
         if (on) {
 			foreach (var pair in _childrenActive) {
-                var gos = pair.Key;
+                var go = pair.Key;
                 var active = pair.Value;
-                gos.active = active; // turn it back on
+                go.active = active; // turn it back on
             }
 			_childrenActive.Clear();
 

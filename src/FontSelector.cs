@@ -46,7 +46,7 @@ class FontSelector : MonoBehaviour {
 		float bestRatio = 0;
 		int bestPointSize = 0;
 		foreach (int pointSize in PointsToName.Keys) {
-			float actualScale = (float)prevPointSize / (float)pointSize;
+			float actualScale = prevPointSize / pointSize;
 			float fontScaleY = actualScale / screenScaleY;
 			if (fontScaleY > 1) {
 				fontScaleY = 1.0f / fontScaleY;

@@ -120,7 +120,7 @@ public class TextBlock : MonoBehaviour
         {
             Font myFont = Font;
 
-            GameObject newGameObject = null;
+            GameObject goText = null;
             // Every descendant except the caption object is destroyed immediately, so repeated
             // MyInit calls do not pile up extra children. If several descendants match, the last
             // one found is kept.
@@ -128,7 +128,7 @@ public class TextBlock : MonoBehaviour
             {
                 if (go.name == GoTextName)
                 {
-                    newGameObject = go;
+                    goText = go;
                 }
                 else
                 {
@@ -136,15 +136,15 @@ public class TextBlock : MonoBehaviour
                 }
             }
 
-            if (newGameObject == null)
+            if (goText == null)
             {
-                newGameObject = new GameObject(GoTextName);
-                newGameObject.AddComponent(typeof(GUIText));
+                goText = new GameObject(GoTextName);
+                goText.AddComponent(typeof(GUIText));
             }
-            newGameObject.layer = gameObject.layer;
-            if (newGameObject.GetComponent<FontScaler>() == null)
+            goText.layer = gameObject.layer;
+            if (goText.GetComponent<FontScaler>() == null)
             {
-                newGameObject.AddComponent<FontScaler>();
+                goText.AddComponent<FontScaler>();
             }
 
             // Game pane location/size in screen percentages
@@ -162,19 +162,19 @@ public class TextBlock : MonoBehaviour
             if (TextAlignment == TextAlignment.Center)
             {
                 _goCenterText = GuiUtil.AddGuiText(gameObject, myFont, FontSize,
-                    newGameObject, Caption, new Vector2(xLoc, yLoc+textVAdjust), TextAlignment.Center, isUnused);
+                    goText, Caption, new Vector2(xLoc, yLoc+textVAdjust), TextAlignment.Center, isUnused);
             }
             else if (TextAlignment == TextAlignment.Left)
             {
                 // Left-aligned text starts TextOffset inside Location's left edge, and
                 // right-aligned text ends TextOffset inside its right edge.
                 _goCenterText = GuiUtil.AddGuiText(gameObject, myFont, FontSize,
-                    newGameObject, Caption, new Vector2(Location.xMin+TextOffset, yLoc+textVAdjust), TextAlignment.Left, isUnused);
+                    goText, Caption, new Vector2(Location.xMin+TextOffset, yLoc+textVAdjust), TextAlignment.Left, isUnused);
             }
             else if (TextAlignment == TextAlignment.Right)
             {
                 _goCenterText = GuiUtil.AddGuiText(gameObject, myFont, FontSize,
-                    newGameObject, Caption, new Vector2(Location.xMax-TextOffset, yLoc+textVAdjust), TextAlignment.Right, isUnused);
+                    goText, Caption, new Vector2(Location.xMax-TextOffset, yLoc+textVAdjust), TextAlignment.Right, isUnused);
             }
 
             if (Application.isPlaying)

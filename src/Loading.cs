@@ -45,7 +45,7 @@ public class Loading : MonoBehaviour {
 	
 		
 	void SetProgress(float val) {
-		float rot = (float)-275.0f * val + 2;
+		float rot = -275.0f * val + 2;
 		ProgressButtonHolder.transform.rotation = Quaternion.Euler(0.0f, 0.0f, rot);
 		
 		Debug.Log ("Load ratio is " + val);

@@ -47,8 +47,7 @@ public static class OSUtil
 	
 	public static string DeviceModel {
 		get {
-			var deviceModel = SystemInfo.deviceModel;
-			return deviceModel;
+			return SystemInfo.deviceModel;
 		}
 	}
 }

@@ -150,8 +150,7 @@ public class Achievements : MonoBehaviour
 	{
 		// The score is widened to long for submitScore and sent to AndroidLeaderBoardID with an
 		// empty tag.
-		long number = (long)score;
-		PlayGameServices.submitScore(AndroidLeaderBoardID, number, string.Empty);
+		PlayGameServices.submitScore(AndroidLeaderBoardID, score, string.Empty);
 	}
 	public void RecordAchievement(AchievementTypes achievementType)
 	{

@@ -80,8 +80,8 @@ public class PauseMenu : Menu
 
          if (InstructionsPrefab != null)
          {
-            GameObject gameObject = (GameObject) Instantiate(InstructionsPrefab);
-            _instructions = gameObject.GetComponent<Instructions>();
+            GameObject go = (GameObject) Instantiate(InstructionsPrefab);
+            _instructions = go.GetComponent<Instructions>();
             if (_instructions != null)
             {
                // Turn off this menu so the instructions have the floor
@@ -94,7 +94,7 @@ public class PauseMenu : Menu
             }
             else
             {
-               Debug.LogError(gameObject.name + " has no Instructions.");
+               Debug.LogError(go.name + " has no Instructions.");
             }
          }
          else

@@ -272,10 +272,10 @@ public class TwiddleControl : GuiComponent
         {
             float a = Notches[0];
             float b = Notches[Notches.Length - 1];
-            // outside is true when pos lies strictly between the first and last notch, in either
+            // betweenEnds is true when pos lies strictly between the first and last notch, in either
             // order. For Notches {0, 1, 2}, pos 0.4 returns 0.4, while pos -0.3 seeks 0.
-            bool outside = (pos > a && pos < b) || (pos > b && pos < a);
-            if (outside)
+            bool betweenEnds = (pos > a && pos < b) || (pos > b && pos < a);
+            if (betweenEnds)
             {
                 return pos;
             }

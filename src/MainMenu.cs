@@ -83,8 +83,7 @@ internal class MainMenu : Menu
       bool isFirstLevel = GameStats.CurrentLevelIdP == 0;
       GameStateController.EnsurePlayableLevel();
 
-      var fromLevelId = GameStats.CampaignLevelIdP;
-      var nextLevelId = fromLevelId;
+      var nextLevelId = GameStats.CampaignLevelIdP;
       
       var stage = LevelsInfo.GetStage(nextLevelId);
 

@@ -40,7 +40,7 @@ public class DevPanel : MonoBehaviour {
 	private void ResetAllPressed (Button button, bool clicked) {
 		Debug.LogWarning("Resetting game data");
         PlayerPrefs.DeleteAll();		
-        GameStats.CurrentBotIdP = 1;
+        GameStats.CurrentBotIdP = (int)BotId.Orbit;
 	}
 
 	private void BackPressed (Button button, bool clicked) {
@@ -98,7 +98,7 @@ public class DevPanel : MonoBehaviour {
 	private void ResetBotsPressed (Button button, bool clicked) {
 		GameStats.SetHasBotIdP(BotId.Tess, false);
 		GameStats.SetHasBotIdP(BotId.Tork, false);
-        GameStats.CurrentBotIdP = 1;
+        GameStats.CurrentBotIdP = (int)BotId.Orbit;
 	}
 	
 	private void UnlockBotsPressed (Button button, bool clicked) {

@@ -100,7 +100,7 @@ internal class OptionsMenu : Menu
       if (result == DialogResult.Ok)
       {
          GameStats.DeleteProgress();
-         GameStats.CurrentBotIdP = 1;
+         GameStats.CurrentBotIdP = (int)BotId.Orbit;
          Bot.Initialize();
       }
 

@@ -59,22 +59,22 @@ public class LevelButton2d : MonoBehaviour
     /// Backing field for Centered; the tap handlers read it to decide whether to re-centre and
     /// whether the tile may be closed.
     /// </summary>
-    private bool _canSlide;
+    private bool _centered;
     public bool Centered
     {
         get
         {
-            return _canSlide;
+            return _centered;
         }
         set
         {
             // Checked before the assignment so that only a change from true to false cancels the
             // slide, taking 0.7 seconds.
-            if (_canSlide && !value)
+            if (_centered && !value)
             {
                 Slider.CancelSlide(0.7f);
             }
-            _canSlide = value;
+            _centered = value;
         }
     }
 
@@ -203,10 +203,10 @@ public class LevelButton2d : MonoBehaviour
         }
         // Cap alpha runs opposite to slide progress, from 0.5 when closed to 0 when open; for
         // example, t = 0.4 gives (1 - 0.4) * 0.5 = 0.3.
-        float invT = (1.0f - t) * 0.5f;
-        SetAlpha(CapStrokesPar, invT);
-        SetAlpha(CapStrokesAttack, invT);
-        SetAlpha(CapTimeAttack, invT);
+        float capAlpha = (1.0f - t) * 0.5f;
+        SetAlpha(CapStrokesPar, capAlpha);
+        SetAlpha(CapStrokesAttack, capAlpha);
+        SetAlpha(CapTimeAttack, capAlpha);
     }
 
     /// <summary>

@@ -35,8 +35,8 @@ public class BotButton3d : MonoBehaviour
 		    crateGo.transform.parent = transform.parent;
             crateGo.transform.localPosition = position;
 		    crateGo.transform.localRotation = rotation;
-            List<GameObject> go = GoFamily.GetFamilyOfGameObjects(crateGo);
-            foreach (GameObject childGo in go)
+            List<GameObject> family = GoFamily.GetFamilyOfGameObjects(crateGo);
+            foreach (GameObject childGo in family)
             {
                 childGo.layer = gameObject.layer;
             }

@@ -87,19 +87,19 @@ public class LevelChoose2dMenu : Menu {
 
       }
 
-      GameObject goButtonIn = (GameObject)Instantiate(LevelButton2dPrefab);
+      GameObject goButton = (GameObject)Instantiate(LevelButton2dPrefab);
 
-      LevelButton2d button = goButtonIn.GetComponent<LevelButton2d>();
+      LevelButton2d button = goButton.GetComponent<LevelButton2d>();
 
       button.Configure(levelId);
 
       button.ModeSelectEvent += OnModeSelect;
 
-      goButtonIn.transform.parent = Carousel.transform;
+      goButton.transform.parent = Carousel.transform;
 
       float x = Spacing * i;
 
-      goButtonIn.transform.localPosition = new Vector3(x,0,0);
+      goButton.transform.localPosition = new Vector3(x,0,0);
 
       notches.Add(-x);
 

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BotChooseMenu : Menu
 {
-	private const float deg2Rad = 0.0174532925199432957f;
+	private const float deg2Rad = Mathf.Deg2Rad;
 	/// <summary>
 	/// The frame slider is optional, but if populated, it will animate off.
 	/// </summary>

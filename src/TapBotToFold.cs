@@ -28,7 +28,7 @@ public class TapBotToFold: MonoBehaviour
             Debug.Log("Automatically making ball back into bot.");
             _isBall = false;
             float rotY = 0;
-            if (GameStats.CurrentBotIdP == 2)
+            if (GameStats.CurrentBotIdP == (int)BotId.Tork)
             {
                 // He is facing the other direction.
                 rotY = 5;
@@ -47,7 +47,7 @@ public class TapBotToFold: MonoBehaviour
             _intoBallTime = Time.time;
             AnimController.IsIdleEnabled = false;
             float rotY = 0;
-            if (GameStats.CurrentBotIdP == 2)
+            if (GameStats.CurrentBotIdP == (int)BotId.Tork)
             {
                 // He is facing the other direction.
                 rotY = -5;
@@ -59,7 +59,7 @@ public class TapBotToFold: MonoBehaviour
             _isBall = false;
             Debug.Log("Tap making ball into bot.");
             float rotY = 0;
-            if (GameStats.CurrentBotIdP == 2)
+            if (GameStats.CurrentBotIdP == (int)BotId.Tork)
             {
                 // He is facing the other direction.
                 rotY = 5;

@@ -11,7 +11,7 @@ public class BotsInfo{
 	static Dictionary<int,BotInfo> Bots;
 	static BotsInfo() {
 		Bots = new Dictionary<int, BotInfo>();
-		TextAsset levelsFile = (TextAsset) Resources.Load("Bots", typeof(TextAsset)) as TextAsset;
+		TextAsset levelsFile = (TextAsset) Resources.Load("Bots", typeof(TextAsset));
 		string[] lines = levelsFile.text.Split('\n');
 		foreach (var line in lines) {
 			
@@ -33,7 +33,7 @@ public class BotsInfo{
 				for(int i=3; i<parsed.Length; i++)
 					binfo.Description.Add(parsed[i]);
 				Bots[binfo.Id] = binfo;
-				levelsFile = (TextAsset) Resources.Load("BotBio_"+binfo.Id, typeof(TextAsset)) as TextAsset;
+				levelsFile = (TextAsset) Resources.Load("BotBio_"+binfo.Id, typeof(TextAsset));
 				string[] biolines = levelsFile.text.Split('\n');
 				foreach(var bioline in biolines) {
 					string bioTrimmed = bioline.Trim();
@@ -47,7 +47,7 @@ public class BotsInfo{
 				Debug.LogError("LevelsInfo error parsing '" + lineTrimmed + "' upon load: " + ex.Message);
 			}
 		}
-		levelsFile = (TextAsset) Resources.Load("BotUnlockMessages", typeof(TextAsset)) as TextAsset;
+		levelsFile = (TextAsset) Resources.Load("BotUnlockMessages", typeof(TextAsset));
 		lines = levelsFile.text.Split('\n');
 		BotInfo currentBot = null;
 		foreach (var line in lines) {

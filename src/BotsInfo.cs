@@ -11,8 +11,8 @@ public class BotsInfo{
 	static Dictionary<int,BotInfo> Bots;
 	static BotsInfo() {
 		Bots = new Dictionary<int, BotInfo>();
-		TextAsset levelsFile = (TextAsset) Resources.Load("Bots", typeof(TextAsset));
-		string[] lines = levelsFile.text.Split('\n');
+		TextAsset textAsset = (TextAsset) Resources.Load("Bots", typeof(TextAsset));
+		string[] lines = textAsset.text.Split('\n');
 		foreach (var line in lines) {
 			
 			string lineTrimmed = line.Trim();
@@ -33,8 +33,8 @@ public class BotsInfo{
 				for(int i=3; i<parsed.Length; i++)
 					binfo.Description.Add(parsed[i]);
 				Bots[binfo.Id] = binfo;
-				levelsFile = (TextAsset) Resources.Load("BotBio_"+binfo.Id, typeof(TextAsset));
-				string[] biolines = levelsFile.text.Split('\n');
+				textAsset = (TextAsset) Resources.Load("BotBio_"+binfo.Id, typeof(TextAsset));
+				string[] biolines = textAsset.text.Split('\n');
 				foreach(var bioline in biolines) {
 					string bioTrimmed = bioline.Trim();
 					if (bioTrimmed.StartsWith("//"))
@@ -47,8 +47,8 @@ public class BotsInfo{
 				Debug.LogError("LevelsInfo error parsing '" + lineTrimmed + "' upon load: " + ex.Message);
 			}
 		}
-		levelsFile = (TextAsset) Resources.Load("BotUnlockMessages", typeof(TextAsset));
-		lines = levelsFile.text.Split('\n');
+		textAsset = (TextAsset) Resources.Load("BotUnlockMessages", typeof(TextAsset));
+		lines = textAsset.text.Split('\n');
 		BotInfo currentBot = null;
 		foreach (var line in lines) {
 			

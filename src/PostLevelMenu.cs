@@ -37,7 +37,7 @@ public class PostLevelMenu : MonoBehaviour
 
 		// If there is a next level, go there.
 		// Else, go to the end-of-game screen.
-		int id, next;
+		int nextLevel, nextStage;
 
 		int current = GameStats.CurrentLevelIdP;
 		int currentStage = LevelsInfo.GetStage(current);
@@ -56,11 +56,11 @@ public class PostLevelMenu : MonoBehaviour
 				StartCoroutine(LoadGuiLevelSoon(0.3f, "PurchaseGame"));
 			}
 		}
-		else if (    LevelsInfo.GetNextLevel(current, out id, out next)
-		          && LockSettings.IsStageUnlocked(next)
-		          && LockSettings.IsLevelModeUnlocked(id, ScoreMode.StrokesPar))
+		else if (    LevelsInfo.GetNextLevel(current, out nextLevel, out nextStage)
+		          && LockSettings.IsStageUnlocked(nextStage)
+		          && LockSettings.IsLevelModeUnlocked(nextLevel, ScoreMode.StrokesPar))
 		{
-			GameStats.CurrentLevelIdP = id;
+			GameStats.CurrentLevelIdP = nextLevel;
 			StartCoroutine(LoadPlaySoon(0.3f));
 		}
 		else

@@ -159,16 +159,16 @@ public class PluginLookup : MonoBehaviour
 		List<PluginKind> defaultKinds = new List<PluginKind>();
 		switch(GameStats.CurrentBotIdP)
 		{
-			case 1:
+			case (int)BotId.Orbit:
 				defaultKinds.Add(PluginKind.Jump);
 				break;
 				
-			case 2:
+			case (int)BotId.Tork:
 				defaultKinds.Add(PluginKind.Shields);
 				defaultKinds.Add(PluginKind.DeadEye);
 				break;
 				
-			case 3:
+			case (int)BotId.Tess:
 				defaultKinds.Add(PluginKind.Steering);
 				break;
 				

@@ -144,7 +144,7 @@ public class WinScreen : MonoBehaviour
 		
 		
 		_scoreMode = GameStats.ScoringModeS;
-		if (_scoreMode == 0)
+		if (_scoreMode == ScoreMode.None)
 			_scoreMode = ScoreModeDefault;	
 		
 		SetMedalsPassLevel(_scoreMode);

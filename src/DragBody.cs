@@ -17,11 +17,7 @@ class DragBody: MonoBehaviour {
 		if (GetComponent<Collider>() == null) {
 			Debug.LogError("DragBody needs a Collider");
 		}
-		if (transform.parent != null) {
-			_lastFixedPos = transform.position;
-		} else {
-			_lastFixedPos = transform.position;
-		}
+		_lastFixedPos = transform.position;
 	}
 
 	void OnCollisionEnter(Collision coll) {
